@@ -1,0 +1,77 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Key = Microsoft.Xna.Framework.Input.Keys;
+
+namespace GameUtilities.Input
+{
+    /// <summary>
+    /// Keeps this frame's and last frame's keyboard state to detect press, release and hold.
+    /// </summary>
+    public class KeyboardInputManager : GameComponent
+    {
+        #region Fields
+
+        private KeyboardState currentKeyboard;
+        private KeyboardState lastKeyboard;
+
+        private GameTime gameTime;
+        #endregion
+        #region Constructors
+
+        public KeyboardInputManager(Game game)
+            : base(game)
+        { }
+
+        #endregion
+        #region Properties
+
+        public GameTime Time
+        {
+            get { return gameTime; }
+        }
+
+        #endregion
+        #region Methods
+
+        public override void Update(GameTime gameTime)
+        {
+            updateInputs();
+
+            // Stores the frame's time for the Time property; it stays null until the first Update.
+            this.gameTime = gameTime;
+
+            base.Update(gameTime);
+        }
+
+        public bool WasKeyPressed()
+        {
+            // Checks keys currently down, with no comparison against the previous frame.
+            return currentKeyboard.GetPressedKeys().Length != 0;
+        }
+
+        public bool WasKeyPressed(Key key)
+        {
+            return currentKeyboard.IsKeyDown(key)
+                && lastKeyboard.IsKeyUp(key);
+        }
+
+        public bool WasKeyReleased(Key key)
+        {
+            return currentKeyboard.IsKeyUp(key) && lastKeyboard.IsKeyDown(key);
+        }
+
+        public bool IsKeyHeld(Key key)
+        {
+            return currentKeyboard.IsKeyDown(key) && lastKeyboard.IsKeyDown(key);
+        }
+
+        private void updateInputs()
+        {
+            lastKeyboard = currentKeyboard;
+
+            currentKeyboard = Keyboard.GetState(PlayerIndex.One);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace GameUtilities.UserInterface.Paragraphs
+{
+    /// <summary>
+    /// The laid-out result of one build: its phrases, widest extent in pixels and row count.
+    /// </summary>
+    public class ParagraphData
+    {
+
+        private List<Phrase> dialogDetails;
+        private int maxPixelLength;
+        private int numberOfLines;
+
+        public void Initialize(List<Phrase> dialogDetails, int maxPixelLength, int numberOfLines)
+        {
+            this.dialogDetails = dialogDetails;
+            this.maxPixelLength = maxPixelLength;
+            this.numberOfLines = numberOfLines;
+        }
+
+        public List<Phrase> Phrases => this.dialogDetails;
+
+        public int MaxPixelLength => this.maxPixelLength;
+
+        public int NumberOfLines => this.numberOfLines;
+    }
+
+}

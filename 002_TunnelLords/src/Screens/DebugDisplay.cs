@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using GameUtilities.Saving;
+using GameUtilities.Sound;
+using GameUtilities.UserInterface;
+using TunnelLords.Drillship.Movement;
+
+namespace TunnelLords.Screens
+{
+    class DebugDisplay
+    {
+        #region Variables
+        private readonly GameUtilities.Sound.SoundManager soundManager;
+        private readonly SpriteFont bodyFont;
+        private readonly DrillshipMoveManager drillshipMapInfo;
+        #endregion
+
+        #region Constructor
+        public DebugDisplay( SpriteFont bodyFont, DrillshipMoveManager drillshipMapInfo, GameUtilities.Sound.SoundManager soundManager )
+        {
+            this.soundManager = soundManager;
+
+            this.drillshipMapInfo = drillshipMapInfo;
+            this.bodyFont = bodyFont;
+        }
+        #endregion
+
+        #region Game Loop
+        public void Draw( SpriteBatch batch )
+        {
+            DrawDrillshipSpeed( batch );
+            DrawPlayingSounds( batch );
+        }
+        #endregion
+
+        #region Helper Methods
+        private void DrawDrillshipSpeed( SpriteBatch batch )
+        {
+            var numberFormat = "{0:N2}";
+
+            var textToDraw = String.Format( numberFormat, drillshipMapInfo.Velocity.X ) + ", " +
+                             String.Format( numberFormat, drillshipMapInfo.Velocity.Y );
+
+            // Drawn in the bottom-left corner, 15 pixels in from each edge.
+            var pos = new Vector2( 15, BaseUserInterface.ScreenHeight - bodyFont.LineSpacing - 15 );
+            batch.DrawString( bodyFont, textToDraw, pos, Color.White );
+        }
+
+        private void DrawPlayingSounds( SpriteBatch batch )
+        {
+            List<SoundInfo> playingSounds = soundManager.GetPlayingSounds();
+
+            for ( var i = 0; i < playingSounds.Count; i++ )
+            {
+                var currentSound = playingSounds[i];
+                string soundName = currentSound.Key;
+
+                // A fade tag is shown only while the fade is still in progress: fading in below
+                // the manager's volume, or fading out above zero.
+                if ( currentSound.IsFadingIn && currentSound.Instance.Volume < soundManager.Volume )
+                    soundName += " - Fading In";
+                else if ( currentSound.IsFadingOut && currentSound.Instance.Volume > 0 )
+                    soundName += " - Fading Out";
+
+                float stringWidth = bodyFont.MeasureString( soundName ).X;
+                // The list is right-aligned and stacked upward from the bottom-right, one line per
+                // sound.
+                var pos = new Vector2( BaseUserInterface.ScreenWidth - stringWidth - 15, BaseUserInterface.ScreenHeight - ( ( i + 1 ) * bodyFont.LineSpacing ) - 15 );
+                batch.DrawString( bodyFont, soundName, pos, Color.White );
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,121 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using GameUtilities.Input;
+using GameUtilities.Sound;
+using GameUtilities.UserInterface;
+using GameUtilities.UserInterface.Menus;
+
+namespace TunnelLords.Screens
+{
+    #region FuelScreen
+    class FuelScreen : ConsumablesScreen
+    {
+        #region Constants
+        /// <summary>
+        /// Base price per unit of fuel, scaled by the ship's purchase multiplier.
+        /// </summary>
+        private const float baseMultiplier = 3;
+        #endregion
+
+        #region Variables
+        private readonly SpriteFont bodyFont;
+        #endregion
+
+        #region Constructors
+        public FuelScreen( ContentManager content, InputLibrary inputLibrary, SoundManager soundManager,
+                           SpriteFont titleFont, SpriteFont bodyFont )
+            : base( content, inputLibrary, soundManager, titleFont, bodyFont, "Fuel Farm", content.Load<Texture2D>( "Icons/Fuel Nozzle" ) )
+        {
+            this.bodyFont = bodyFont;
+        }
+        #endregion
+
+        #region Game Loop
+        public override void TransitionIn()
+        {
+            setupMenu();
+            base.TransitionIn();
+        }
+
+        public override void Update( GameTime gameTime )
+        {
+            base.Update( gameTime );
+
+            // Once a transition has started, Cancel and Select are ignored.
+            if ( IsTransitioning )
+                return;
+
+            if ( inputLibrary.CheckForCommandPressed( InputCommands.Cancel ) )
+                TransitionOut();
+
+            if ( inputLibrary.CheckForCommandPressed( InputCommands.Select ) )
+                purchaseFuel();
+        }
+
+        public override void Draw( SpriteBatch batch )
+        {
+            base.Draw( batch );
+        }
+        #endregion
+
+        #region Helper Methods
+        private float fuelMultiplier()
+        {
+            return baseMultiplier * DrillshipInfo.FuelPurchaseMultiplier;
+        }
+
+        /// <summary>
+        /// The value named percentSelected is actually the money cost, and it is converted back to
+        /// units at the current multiplier.
+        /// </summary>
+        private void purchaseFuel()
+        {
+            int percentSelected = getFuelCost( PercentSelected() );
+            int amountPurchased = CalculatePurchasedAmount( percentSelected, fuelMultiplier() );
+
+            // The +1 is added even when nothing is bought, so a zero cost still calls ChangeFuel
+            // with 1.
+            DrillshipInfo.ChangeFuel( amountPurchased + 1 );
+            DrillshipInfo.ChangeMoney( percentSelected * -1 );
+
+            // The menu is rebuilt so the listed prices reflect the new fuel and money totals.
+            setupMenu();
+
+            if ( amountPurchased > 0 )
+                soundManager.PlaySound( "Refuel" );
+            else
+                soundManager.PlaySound( "Error" );
+
+            TransitionOut();
+        }
+
+        private void setupMenu()
+        {
+            // Row order must match PercentSelected: full, then half, then quarter.
+            var values = new TextMenuItem[3];
+
+            var percentFillMenuItem = UIHelper.FormatInt( getFuelCost( 1 ) );
+            values[0] = new TextMenuItem( "Fill Tank ($" + percentFillMenuItem + ")", bodyFont );
+
+            percentFillMenuItem = UIHelper.FormatInt( getFuelCost( .5f ) );
+            values[1] = new TextMenuItem( "Fill Half Tank ($" + percentFillMenuItem + ")", bodyFont );
+
+            percentFillMenuItem = UIHelper.FormatInt( getFuelCost( .25f ) );
+            values[2] = new TextMenuItem( "Fill Quarter Tank ($" + percentFillMenuItem + ")", bodyFont );
+
+            InitializeMenu( values );
+        }
+
+        /// <summary>
+        /// percentFuel is a fraction from 0 to 1; the result is already capped at the player's
+        /// money.
+        /// </summary>
+        private int getFuelCost( float percentFuel )
+        {
+            return GetPurchaseCost( percentFuel, fuelMultiplier(), DrillshipInfo.MaxFuel, DrillshipInfo.PercentFuelRemaining );
+        }
+        #endregion
+    }
+    #endregion
+}
