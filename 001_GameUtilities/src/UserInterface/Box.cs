@@ -79,7 +79,7 @@ namespace GameUtilities.UserInterface
         /// </summary>
         public virtual void Resize(int width, int height, ResizeType resizeType)
         {
-            if (resizeType == ResizeType.ToContent)
+            if (resizeType == ResizeType.ContentSize)
             {
                 ResizeToContent(width, height);
             }

@@ -5,7 +5,6 @@ using GameUtilities.Input;
 using GameUtilities.Sound;
 using GameUtilities.UserInterface.ScreenTransitions;
 using GameUtilities.UserInterface.Menus;
-using GameUtilities.UserInterface.Text;
 
 namespace GameUtilities.UserInterface
 {

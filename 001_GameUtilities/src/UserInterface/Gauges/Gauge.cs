@@ -97,7 +97,7 @@ namespace GameUtilities.UserInterface.Gauges
             {
                 // Clamped before the status check, so e.g. 150 becomes 100 and -5 becomes 0.
                 percentFilled = MathHelper.Clamp(value, 0, 100);
-                if (warningType == GaugeWarningType.LowValueWarning)
+                if (warningType == GameUtilities.UserInterface.Gauges.GaugeWarningType.LowValue)
                 {
                     checkWarnForLowValue(percentFilled);
                 }

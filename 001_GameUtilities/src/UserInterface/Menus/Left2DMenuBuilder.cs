@@ -40,8 +40,6 @@ namespace GameUtilities.UserInterface.Menus
             for (int y = 0; y < column.Count; y++)
             {
                 this.relPositions[x].Add(new Vector2(currentX, height));
-                // Row heights are indexed by row but sized by column count, so a column with more
-                // rows than there are columns runs past the array.
                 height += this.menuItemHeights[y];
             }
 

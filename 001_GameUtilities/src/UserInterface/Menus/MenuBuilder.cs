@@ -1,58 +1,127 @@
 using System.Collections.Generic;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 
 namespace GameUtilities.UserInterface.Menus
 {
     /// <summary>
-    /// Measures menu items, laid out as an array of columns, and produces positions relative to the
-    /// menu. FindCursorSize should be called first so that cursorSize is set.
+    /// Works out the row heights and column widths needed to lay out a grid of menu items without
+    /// overlap, and produces positions relative to the menu.
     /// </summary>
     public abstract class MenuBuilder
     {
+        protected List<int> menuItemHeights = new List<int>();
+        protected List<int> menuItemWidths = new List<int>();
+        protected Vector2 cursorSize = Vector2.Zero;
         protected List<Vector2>[] relPositions;
-        protected int[] menuItemWidths;
-        protected int[] menuItemHeights;
-        protected Vector2 cursorSize;
+        private Vector2 margins = new Vector2(2, 2);
 
-        public virtual List<Vector2>[] RespaceMenuItems(List<IMenuItem>[] menuItems)
+        public Vector2 Margins
         {
-            this.createANewRelMenuLocationsArray(menuItems.Length);
-            this.findWidthAndHeightOfAllUncheckedMenuObjects(menuItems);
-            return this.relPositions;
+            get
+            {
+                return margins;
+            }
+            set
+            {
+                margins = value;
+            }
         }
 
-        private void createANewRelMenuLocationsArray(int numberOfColumns)
+        public Vector2 CursorSize
         {
-            this.menuItemWidths = new int[numberOfColumns];
-            this.menuItemHeights = new int[numberOfColumns];
-            this.relPositions = new List<Vector2>[numberOfColumns];
-            for (int index = 0; index < numberOfColumns; ++index)
-                this.relPositions[index] = new List<Vector2>();
+            get
+            {
+                return cursorSize;
+            }
+            set
+            {
+                cursorSize = value;
+            }
         }
 
         public void FindCursorSize(IMenuItem sampleCursor)
         {
-            this.cursorSize = sampleCursor.Size;
+            this.cursorSize = new Vector2(sampleCursor.ScreenWidth, sampleCursor.ScreenHeight);
         }
 
         /// <summary>
-        /// Each width is the widest item in its column, and each height the tallest item in its row
-        /// across all columns.
+        /// Each given menu item will be placed one after the other such that
+        /// none of them overlap. The final position of each item will be returned.
+        /// Note that these positions are RELATIVE - they do not incorporate
+        /// the final position of the overall menu this is part of.
         /// </summary>
-        private void findWidthAndHeightOfAllUncheckedMenuObjects(List<IMenuItem>[] menuItems)
+        public virtual List<Vector2>[] RespaceMenuItems(
+            List<IMenuItem>[] menuItems)
         {
-            for (int x = 0; x < menuItems.Length; x++)
+            menuItemHeights.Clear();
+            menuItemWidths.Clear();
+            findHeights(menuItems);
+            findWidths(menuItems);
+            relPositions = new List<Vector2>[menuItems.Length];
+            for (int i = 0; i < relPositions.Length; i ++)
             {
-                this.menuItemWidths[x] = 0;
-                for (int y = 0; y < menuItems[x].Count; y++)
+                relPositions[i] = new List<Vector2>();
+            }
+            return relPositions;
+        }
+
+        private void findHeights(List < IMenuItem > [] menuItems)
+        {
+            foreach (List<IMenuItem> column in menuItems)
+            {
+                findMaxHeightOfCellInColumn(column);
+            }
+        }
+
+        /// <summary>
+        /// Row i takes the tallest cell in that row across all columns, and is never shorter than
+        /// the cursor height. Example: cursor 16, margin 2, items 12 and 20 high give a row height
+        /// of 22.
+        /// </summary>
+        private void findMaxHeightOfCellInColumn(List<IMenuItem> column)
+        {
+            for (int i = 0; i < column.Count; i ++)
+            {
+                if (i >= menuItemHeights.Count)
                 {
-                    int height = menuItems[x][y].Height;
-                    if (height > this.menuItemHeights[y])
-                        this.menuItemHeights[y] = height;
-                    int width = menuItems[x][y].Width;
-                    if (width > this.menuItemWidths[x])
-                        this.menuItemWidths[x] = width;
+                    // The first column that reaches row i starts that row at the cursor height
+                    // plus the margin.
+                    menuItemHeights.Add((int)cursorSize.Y + (int)margins.Y);
+                }
+                int menuItemHeight = column[i].ScreenHeight + (int)margins.Y;
+                if (menuItemHeight > menuItemHeights[i])
+                {
+                    menuItemHeights[i] = menuItemHeight;
+                }
+            }
+        }
+
+        private void findWidths(List < IMenuItem > [] menuItems)
+        {
+            for (int i = 0; i < menuItems.Length; i ++)
+            {
+                findColumnWidth(i, menuItems[i]);
+            }
+        }
+
+        /// <summary>
+        /// Columns are processed in order, so x always equals menuItemWidths.Count whenever a new
+        /// width entry is added. The width of column x is its widest item plus the cursor width and
+        /// the margin.
+        /// </summary>
+        private void findColumnWidth(int x, List<IMenuItem> menuItems)
+        {
+            if (x >= menuItemWidths.Count)
+            {
+                menuItemWidths.Add(0);
+            }
+            foreach (IMenuItem item in menuItems)
+            {
+                int itemWidth = item.ScreenWidth + (int)cursorSize.X
+                    + (int)margins.X;
+                if (itemWidth > menuItemWidths[x])
+                {
+                    menuItemWidths[x] = itemWidth;
                 }
             }
         }
