@@ -86,25 +86,25 @@ namespace TunnelLords
         {
             // Only the first matching branch runs for each event, and an achievement already
             // earned skips its branch. The event then falls through to the later checks.
-            if (!achievements[GameAchievement.RoundTrip] && gameEvent is MaxDepthReachedEvent)
+            if (!achievements[GameAchievement.MaxDepthReached] && gameEvent is MaxDepthReachedEvent)
             {
-                completeAchievement(GameAchievement.RoundTrip);
-            } else if (!achievements[GameAchievement.Indentured] && gameEvent is BulletinCompletedEvent)
+                completeAchievement(GameAchievement.MaxDepthReached);
+            } else if (!achievements[GameAchievement.FirstBulletinCompleted] && gameEvent is BulletinCompletedEvent)
             {
-                completeAchievement(GameAchievement.Indentured);
-            } else if (!achievements[GameAchievement.Upgraded] && gameEvent is UpgradePurchasedEvent)
+                completeAchievement(GameAchievement.FirstBulletinCompleted);
+            } else if (!achievements[GameAchievement.FirstUpgradePurchased] && gameEvent is UpgradePurchasedEvent)
             {
-                completeAchievement(GameAchievement.Upgraded);
-            } else if (!achievements[GameAchievement.AlmostThere] && gameEvent is AllUpgradesCompletedEvent)
+                completeAchievement(GameAchievement.FirstUpgradePurchased);
+            } else if (!achievements[GameAchievement.UpgradesMaxed] && gameEvent is AllUpgradesCompletedEvent)
             {
-                completeAchievement(GameAchievement.AlmostThere);
-            } else if (!achievements[GameAchievement.Launched] && gameEvent is RocketLaunchedEvent)
+                completeAchievement(GameAchievement.UpgradesMaxed);
+            } else if (!achievements[GameAchievement.RocketLaunched] && gameEvent is RocketLaunchedEvent)
             {
-                completeAchievement(GameAchievement.Launched);
-            } else if (!achievements[GameAchievement.WhoNeedsOil] && gameEvent is MineralMined)
+                completeAchievement(GameAchievement.RocketLaunched);
+            } else if (!achievements[GameAchievement.AllMineralsMined] && gameEvent is MineralMined)
             {
                 addMinedMineral((gameEvent as MineralMined).MineralName);
-                completeAchievement(GameAchievement.WhoNeedsOil);
+                completeAchievement(GameAchievement.AllMineralsMined);
             }
         }
 
@@ -125,7 +125,7 @@ namespace TunnelLords
         void checkAllMineralsMined()
         {
             int mineralTypesPresent = 2;
-            if (minedMinerals.Count == mineralTypesPresent) completeAchievement(GameAchievement.WhoNeedsOil);
+            if (minedMinerals.Count == mineralTypesPresent) completeAchievement(GameAchievement.AllMineralsMined);
         }
 
         void completeAchievement(GameAchievement achievement)

@@ -219,7 +219,7 @@ namespace TunnelLords
 
             // Pressing OK on a controller makes the controller the primary device again and
             // dismisses the warning.
-            if (inputLibrary.CheckForCommandPressed(GameUtilities.Input.InputCommands.OK, GameUtilities.Input.InputDevice.Controller)) {
+            if (inputLibrary.CheckForCommandPressed(GameUtilities.Input.InputCommands.Accept, GameUtilities.Input.InputDevice.Controller)) {
                 inputLibrary.PrimaryInputDevice = GameUtilities.Input.InputDevice.Controller;
                 ActiveControllerConnected = true;
             }
@@ -376,7 +376,7 @@ namespace TunnelLords
                 parentScreenRect, subTitleBodyFont, bodyFont, sampleIcon);
 
             controllerDisconnectScreen.ResizeScreen(
-                670, 270, ResizeType.Expand);
+                670, 270, ResizeType.OuterSize);
 
             controllerDisconnectScreen.Position = UIHelper.CenterObject(
                 parentScreenRect, controllerDisconnectScreen.ScreenRect);

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using Microsoft.Xna.Framework.Input;
 using TunnelLords.Map;
-using TunnelLords.Sounds;
 using TunnelLordsData;
 
 namespace TunnelLords

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
 using TunnelLords.Drillship;
 using TunnelLords.Screens;
-using TunnelLords.Sounds;
 using TunnelLordsData;
 
 namespace TunnelLords

@@ -117,7 +117,7 @@ namespace TunnelLords
 
             spaceship.Update(gameTime);
 
-            if (spaceship.CurrentRocketStage == Spaceship.RocketStage.Countdown && inputLibrary.CheckForCommandPressed(InputCommands.Select))
+            if (spaceship.CurrentRocketStage == Spaceship.RocketStage.Countdown && inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 spaceship.SkipTakeoffWait();
             }
@@ -131,7 +131,7 @@ namespace TunnelLords
             // update.
             if (lastRocketStage != Spaceship.RocketStage.Liftoff && spaceship.CurrentRocketStage == Spaceship.RocketStage.Liftoff)
             {
-                rocketClamps.Initialize(contentManager.Load<Texture2D>("mineTiles/RocketClampOpen"));
+                rocketClamps.Initialize(contentManager.Load<Texture2D>("MineTiles/RocketClampOpen"));
 
                 lastRocketStage = Spaceship.RocketStage.Liftoff;
             }

@@ -138,11 +138,11 @@ namespace TunnelLords
 
             bulletinManager = new BulletinManager(Content, mineData.TownYLevel, settingsData.Bulletins);
 
-            PersistenceSource persistenceSource = PersistenceSource.LocalStorage;
+            PersistenceSource persistenceSource = PersistenceSource.PC;
 
             if (buildPlatform.Xbox360GuideAvailable())
             {
-                persistenceSource = PersistenceSource.Xbox360Cloud;
+                persistenceSource = PersistenceSource.Xbox360;
             }
 
             mainMenuController = new MainMenuController(Content, inputLibrary, soundManager, musicManager, titleFont, bodyFont, persistenceSource,
@@ -215,7 +215,7 @@ namespace TunnelLords
                 return;                
             }
 
-            if (inputLibrary.PrimaryInputDevice == InputDevice.GamePad &&
+            if (inputLibrary.PrimaryInputDevice == InputDevice.Controller &&
                 !inputLibrary.IsActiveControllerConnected)
             {
                 // A lost gamepad forces the menu back to controller select, and the world stops
@@ -328,7 +328,7 @@ namespace TunnelLords
         //Cheat button helps to test some features in playtest versions
         private void UpdateCheatAndDebug()
         {
-            if (inputLibrary.CheckForCommandPressed(InputCommands.UnitTest1))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.CheatMode))
             {
                 if (drillshipStateInfo == null)
                 {
@@ -338,13 +338,13 @@ namespace TunnelLords
                 drillshipStateInfo.ToggleCheatMode();
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.UnitTest2))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.ReduceHealth))
             {
                 //drops health by 5%
                 drillshipStateInfo.ChangeHealth(-1 * (drillshipStateInfo.MaxHealth) * .05f);
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.UnitTest3))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.ShowSafeArea))
             {
                 //show safe area
                 SafeArea.Visible = !SafeArea.Visible;
@@ -354,7 +354,7 @@ namespace TunnelLords
             }
 
 
-            if (gameState == GameState.Map && inputLibrary.CheckForCommandPressed(InputCommands.UnitTest4))
+            if (gameState == GameState.Map && inputLibrary.CheckForCommandPressed(InputCommands.LaunchRocket))
             {
                 rewardManager.AccomplishReward("BuildSpacePort");
                 rewardManager.AccomplishReward("BuildRocket");
@@ -400,7 +400,7 @@ namespace TunnelLords
 
             // Back is checked even on a frame that just set GameOver or ended the game; it then
             // just sends the game to the menu.
-            if (inputLibrary.CheckForCommandPressed(InputCommands.Back))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.OpenTitleMenu))
             {
                 musicManager.PlayTrack("TitleTrack", true, false, 0f);
                 gameState = GameState.MainMenu;

@@ -12,6 +12,13 @@ namespace GameUtilities.UserInterface
     {
 
         private const string commasNoDecimalFormat = "{0:N0}";
+
+        /// <summary>
+        /// The 1280x720 design area that the user interface is laid out and centred in; the
+        /// scale matrix maps it to the window, so it is not the device viewport.
+        /// </summary>
+        public const int DesignScreenWidth = 1280;
+        public const int DesignScreenHeight = 720;
         /// <summary>
         /// Static and shared; CreateGradient needs SetGraphicsDevice called first.
         /// </summary>

@@ -1,10 +1,10 @@
+using TunnelLords.Drillship.Movement;
+
 namespace TunnelLords.Drillship
 {
     using System;
 
     using GameUtilities.Sound;
-
-    using TunnelLords.Drillship.Movement;
 
     /// <summary>
     /// Starts or fades the looping thruster, drilling and driving sounds each frame from the
@@ -74,7 +74,7 @@ namespace TunnelLords.Drillship
             // Driving plays only above a horizontal speed of 2, so slight drift stays silent.
             if (this.moveManager.MapState.IsMovingHorizontally() && Math.Abs(this.moveManager.Velocity.X) > 2f)
             {
-                this.soundManager.PlaySound(driving, true, false, MultiplePlayOptions.ContinueIfPlaying);
+                this.soundManager.PlaySound(driving, true, false, MultiplePlayOptions.SingleExtend);
                 return;
             }
 
@@ -95,7 +95,7 @@ namespace TunnelLords.Drillship
         {
             if (this.moveManager.IsDrillshipFlying)
             {
-                this.soundManager.PlaySound("Thruster", true, false, MultiplePlayOptions.ContinueIfPlaying);
+                this.soundManager.PlaySound("Thruster", true, false, MultiplePlayOptions.SingleExtend);
                 return;
             }
 
@@ -108,14 +108,14 @@ namespace TunnelLords.Drillship
             // together.
             if (isDrillingMagma)
             {
-                this.soundManager.PlaySound(magmaDrill, true, false, MultiplePlayOptions.ContinueIfPlaying);
+                this.soundManager.PlaySound(magmaDrill, true, false, MultiplePlayOptions.SingleExtend);
                 this.soundManager.FadeSound(drilling);
                 return;
             }
 
             if (this.moveManager.IsDrilling)
             {
-                this.soundManager.PlaySound(drilling, true, false, MultiplePlayOptions.ContinueIfPlaying);
+                this.soundManager.PlaySound(drilling, true, false, MultiplePlayOptions.SingleExtend);
                 this.soundManager.FadeSound(magmaDrill);
                 return;
             }

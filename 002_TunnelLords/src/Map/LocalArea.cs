@@ -104,13 +104,13 @@ namespace TunnelLords.Map
         }
 
         /// <summary>
-        /// Treats a tile as empty when its type is Dirt. A null tile past the edge counts as not
+        /// Treats a tile as empty when its type is Empty. A null tile past the edge counts as not
         /// empty.
         /// </summary>
         private bool isAreaEmpty(Directions direction)
         {
             Tile tileToTest = getTile(direction);
-            return ((tileToTest != null) && (tileToTest.TileType == TunnelLordsData.TileType.Dirt));
+            return ((tileToTest != null) && (tileToTest.TileType == TunnelLordsData.TileType.Empty));
         }
     }
 }

@@ -125,7 +125,7 @@ namespace TunnelLords.Map
 
         private void PlaceDirtIfEmptyDirtPresent(int index)
         {
-            if (this.Tiles[index].TileType == TileType.NotDamagable)
+            if (this.Tiles[index].TileType == TileType.Impassable)
             {
                 this.Tiles[index] = new Tile(this.TileDataDic[defaultTileName], this.Content);
             }
@@ -216,7 +216,7 @@ namespace TunnelLords.Map
 
             // The trial-end row never holds an undrillable tile, so the ship can always reach that
             // depth.
-            if (y == this.trialEndDepth && tileData.TileType == TileType.NotDamagable)
+            if (y == this.trialEndDepth && tileData.TileType == TileType.Impassable)
             {
                 tileData = this.TileDataDic[defaultTileName];
             }

@@ -231,7 +231,7 @@ namespace TunnelLords.Map
             int droneIndex = this.FindIndex(this.moveManager.Location);
             // A Rock tile under the drillship's tile is resolved here into mineral, damage and an
             // empty tile.
-            if (this.Tiles[droneIndex].TileType == TileType.Rock)
+            if (this.Tiles[droneIndex].TileType == TileType.Drillable)
             {
                 this.finishDrilling(droneIndex);
             }
@@ -391,7 +391,7 @@ namespace TunnelLords.Map
                 return;
             }
 
-            if (this.inputLibrary.CheckForCommandPressed(InputCommands.Sell))
+            if (this.inputLibrary.CheckForCommandPressed(InputCommands.OpenInGameMenu))
             {
                 // The inventory cannot be opened while drilling.
                 if (this.moveManager.IsDrilling)
@@ -401,7 +401,7 @@ namespace TunnelLords.Map
                 this.GameScreenState = InGameScreenState.InventoryScreen;
                 this.ResetDrillshipSounds();
             }
-            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.Action))
+            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 // Each tile the ship overlaps is checked, so the last matching building decides
                 // the screen.
@@ -427,7 +427,7 @@ namespace TunnelLords.Map
 
             if (this.bulletinManager.IsBulletinQueued)
             {
-                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Action))
+                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Accept))
                 {
                     this.BulletinData = this.bulletinManager.PopBulletinData();
                     this.GameScreenState = InGameScreenState.BulletinScreen;
@@ -486,7 +486,7 @@ namespace TunnelLords.Map
                     break;
             }
             // Velocity is also cleared whenever any non-mine screen is open.
-            if (this.GameScreenState != InGameScreenState.MineScreen)
+            if (this.GameScreenState != InGameScreenState.None)
             {
                 this.moveManager.ResetVelocity();
             }

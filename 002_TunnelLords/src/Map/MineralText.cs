@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using GameUtilities;
-using GameUtilities.Particles;
 using GameUtilities.UserInterface;
 
 namespace TunnelLords.Map

@@ -77,8 +77,8 @@ namespace TunnelLords.Menus
             // The item keeps its slot but shows a blank overview after its save is removed.
             InitializeMenuItem(
                 fileName, item, DrillshipSaveOverview.CreateBlankOverview());
-            // A blank slot is only selectable when opening, matching AddSaveGame.
-            item.IsActive = persistenceType == PersistenceType.OpenSaveGame;
+            // A blank slot is only selectable when saving, matching AddSaveGame.
+            item.IsActive = persistenceType == PersistenceType.Saving;
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace TunnelLords.Menus
         /// </summary>
         /// <param name="overviews">The overviews to display.</param>
         /// <param name="fileNames">The file name for each item.</param>
-        /// <param name="persistenceType">SavePreference or OpenSaveGame,
+        /// <param name="persistenceType">Loading or Saving,
         /// which controls whether a blank item is active or not.</param>
         public void AddSavedGames(
             DrillshipSaveOverview[] overviews, string[] fileNames,
@@ -115,7 +115,7 @@ namespace TunnelLords.Menus
                 overview = DrillshipSaveOverview.CreateBlankOverview();
                 // Stupid Xbox won't let you save over an existing file, so
                 // prevent the user from choosing a blank item.
-                if (persistenceType == PersistenceType.SavePreference)
+                if (persistenceType == PersistenceType.Loading)
                 {
                     menuItem.IsActive = false;
                 }

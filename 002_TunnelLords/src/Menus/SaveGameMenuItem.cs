@@ -40,7 +40,7 @@ namespace TunnelLords.Menus
             box.Position = Vector2.Zero;
             // Four text lines plus 23 pixels of padding. For example, a line spacing of 20 gives a
             // box 103 pixels tall.
-            box.Resize(320, (font.LineSpacing * 4) + 23, ResizeType.KeepTopRight);
+            box.Resize(320, (font.LineSpacing * 4) + 23, ResizeType.OuterSize);
             // Both gradient ends are fully transparent, so only the box frame shows.
             box.BackgroundStartColor = new Color(0, 0, 0, 0);
             box.BackgroundEndColor = box.BackgroundStartColor;

@@ -16,7 +16,7 @@ namespace TunnelLords.Screens
 		{
 			// Input before the paragraph finishes is ignored for leaving; base.Update still sees
 			// it.
-			if (inputLibrary.CheckForCommandPressed(InputCommands.Exit) || inputLibrary.CheckForCommandPressed(InputCommands.Select))
+			if (inputLibrary.CheckForCommandPressed(InputCommands.Exit) || inputLibrary.CheckForCommandPressed(InputCommands.Accept))
 			{
 				if (IsParagraphComplete)
 				{
@@ -42,7 +42,7 @@ namespace TunnelLords.Screens
 			var maxYDim = (int) CurrentParagraphMaxBottom;
 
 			// Width is fixed at 839; height fits the text with a 20-pixel trim.
-			ResizeScreen(839, maxYDim - 20, ResizeType.Vertical);
+			ResizeScreen(839, maxYDim - 20, ResizeType.OuterSize);
 			ForceHidden();
 		}
 	}

@@ -39,7 +39,7 @@ namespace TunnelLords.Screens
 
             const int desiredScreenWidth = 839;
             const int desiredScreenHeight = 320;
-            ResizeScreen( desiredScreenWidth, desiredScreenHeight );
+            ResizeScreen( desiredScreenWidth, desiredScreenHeight, ResizeType.OuterSize );
 
             icon.Initialize( iconTexture );
 
@@ -49,7 +49,7 @@ namespace TunnelLords.Screens
 
             // Centers the 839 by 320 panel on the full screen; the Position setter then lays out
             // the menu, icon and discount label from it.
-            Position = UIHelper.CenterObject( new Rectangle( 0, 0, BaseUserInterface.ScreenWidth, BaseUserInterface.ScreenHeight ), ScreenRect );
+            Position = UIHelper.CenterObject( new Rectangle( 0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight ), ScreenRect );
         }
 
         #endregion

@@ -43,7 +43,7 @@ namespace TunnelLords.Screens
 			// Height runs from the title top to the table bottom plus 30, covering the 20 top
 			// margin and some bottom padding.
 			screenBox.Resize(stringTable.ScreenRect.Width, stringTable.ScreenRect.Bottom - titleText.ScreenRect.Top + 30,
-				ResizeType.AllDirections);
+				ResizeType.OuterSize);
 		}
 
 		public override float LayerDepth
@@ -80,7 +80,7 @@ namespace TunnelLords.Screens
 
 			// Keyboard select makes the keyboard primary and binds it to player one before
 			// leaving.
-			if (inputLibrary.CheckForCommandPressed(InputCommands.Select, InputDevice.Keyboard))
+			if (inputLibrary.CheckForCommandPressed(InputCommands.Accept, InputDevice.Keyboard))
 			{
 				soundManager.PlaySound("MenuSelect");
 				inputLibrary.SetActiveController(PlayerIndex.One);

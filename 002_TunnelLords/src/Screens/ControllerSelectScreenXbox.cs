@@ -21,7 +21,7 @@ namespace TunnelLords.Screens
             : base( inputLibrary, soundManager, content )
         {
             titleText = new StaticText( bodyFont ) { Text = "Press Start to Begin" };
-            var pos = UIHelper.CenterObject( new Rectangle( 0, 0, BaseUserInterface.ScreenWidth, BaseUserInterface.ScreenHeight ), titleText.ScreenRect );
+            var pos = UIHelper.CenterObject( new Rectangle( 0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight ), titleText.ScreenRect );
             titleText.Position = pos + new Vector2( 0, 50 );
         }
         #endregion

@@ -78,12 +78,12 @@ namespace TunnelLords.Screens
 
         public int ScreenWidth
         {
-            get { return BaseUserInterface.ScreenWidth; }
+            get { return UIHelper.DesignScreenWidth; }
         }
 
         public int ScreenHeight
         {
-            get { return BaseUserInterface.ScreenHeight; }
+            get { return UIHelper.DesignScreenHeight; }
         }
 
         public float LayerDepth
@@ -121,7 +121,7 @@ namespace TunnelLords.Screens
         {
             if ( IsActive )
             {
-                if ( inputLibrary.CheckForCommandPressed( InputCommands.Select )
+                if ( inputLibrary.CheckForCommandPressed( InputCommands.Accept )
                      || inputLibrary.CheckForCommandPressed( InputCommands.Cancel ) )
                     TransitionOut();
             }

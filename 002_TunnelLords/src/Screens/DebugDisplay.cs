@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using GameUtilities.Saving;
 using GameUtilities.Sound;
 using GameUtilities.UserInterface;
 using TunnelLords.Drillship.Movement;
@@ -45,7 +44,7 @@ namespace TunnelLords.Screens
                              String.Format( numberFormat, drillshipMapInfo.Velocity.Y );
 
             // Drawn in the bottom-left corner, 15 pixels in from each edge.
-            var pos = new Vector2( 15, BaseUserInterface.ScreenHeight - bodyFont.LineSpacing - 15 );
+            var pos = new Vector2( 15, UIHelper.DesignScreenHeight - bodyFont.LineSpacing - 15 );
             batch.DrawString( bodyFont, textToDraw, pos, Color.White );
         }
 
@@ -68,7 +67,7 @@ namespace TunnelLords.Screens
                 float stringWidth = bodyFont.MeasureString( soundName ).X;
                 // The list is right-aligned and stacked upward from the bottom-right, one line per
                 // sound.
-                var pos = new Vector2( BaseUserInterface.ScreenWidth - stringWidth - 15, BaseUserInterface.ScreenHeight - ( ( i + 1 ) * bodyFont.LineSpacing ) - 15 );
+                var pos = new Vector2( UIHelper.DesignScreenWidth - stringWidth - 15, UIHelper.DesignScreenHeight - ( ( i + 1 ) * bodyFont.LineSpacing ) - 15 );
                 batch.DrawString( bodyFont, soundName, pos, Color.White );
             }
         }

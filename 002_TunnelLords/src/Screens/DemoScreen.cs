@@ -38,12 +38,12 @@ namespace TunnelLords.Screens
 
             const int desiredScreenWidth = 839;
             const int desiredScreenHeight = 370;
-            ResizeScreen( desiredScreenWidth, desiredScreenHeight );
+            ResizeScreen( desiredScreenWidth, desiredScreenHeight, ResizeType.OuterSize );
 
             // Builds that are always demo mode need the taller 450 panel for the extra purchase
             // sentence.
             if ( buildPlatform.AlwaysDemoMode() )
-                ResizeScreen( desiredScreenWidth, 450 );
+                ResizeScreen( desiredScreenWidth, 450, ResizeType.OuterSize );
 
             buildParagraph( bodyFont, buildPlatform );
         }
@@ -129,7 +129,7 @@ namespace TunnelLords.Screens
             // accepted only after that.
             if ( paragraph.IsParagraphCompletlyDisplayed )
                 handleMenuInput();
-            else if ( inputLibrary.CheckForCommandPressed( InputCommands.Select ) )
+            else if ( inputLibrary.CheckForCommandPressed( InputCommands.Accept ) )
                 paragraph.QuicklyFinishDisplayingText();
         }
 
@@ -138,7 +138,7 @@ namespace TunnelLords.Screens
             if ( inputLibrary.CheckForCommandPressed( InputCommands.Cancel ) )
                 TransitionOut();
 
-            else if ( inputLibrary.CheckForCommandPressed( InputCommands.Select ) )
+            else if ( inputLibrary.CheckForCommandPressed( InputCommands.Accept ) )
             {
                 if ( OpenWebiste )
                     handleWebisteSelected();

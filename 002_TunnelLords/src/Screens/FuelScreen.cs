@@ -49,7 +49,7 @@ namespace TunnelLords.Screens
             if ( inputLibrary.CheckForCommandPressed( InputCommands.Cancel ) )
                 TransitionOut();
 
-            if ( inputLibrary.CheckForCommandPressed( InputCommands.Select ) )
+            if ( inputLibrary.CheckForCommandPressed( InputCommands.Accept ) )
                 purchaseFuel();
         }
 

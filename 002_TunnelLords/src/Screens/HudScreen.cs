@@ -98,20 +98,20 @@ namespace TunnelLords.Screens
             tempGauge.CautionPercent = 80;
             // Temperature warns when the gauge is high. Fuel and health warn when their gauges are
             // low.
-            tempGauge.GaugeWarningType = GaugeWarningType.FullGaugeIsBad;
+            tempGauge.GaugeWarningType = GaugeWarningType.HighValue;
             tempGauge.NeedleGaugeOffset = new Vector2(54, 53);
 
             fuelGauge = new VerticalBarGauge(null,
                 content.Load<Texture2D>("UserInterface/Hud/LeftGaugeFill"));
             fuelGauge.WarningPercent = 90;
             fuelGauge.CautionPercent = 80;
-            fuelGauge.GaugeWarningType = GaugeWarningType.EmptyGaugeIsBad;
+            fuelGauge.GaugeWarningType = GaugeWarningType.LowValue;
 
             healthGauge = new VerticalBarGauge(null,
                 content.Load<Texture2D>("UserInterface/Hud/LeftGaugeFill"));
             healthGauge.WarningPercent = fuelGauge.WarningPercent;
             healthGauge.CautionPercent = fuelGauge.CautionPercent;
-            healthGauge.GaugeWarningType = GaugeWarningType.EmptyGaugeIsBad;
+            healthGauge.GaugeWarningType = GaugeWarningType.LowValue;
 
             arrow = new InstructionGraphic(content, inputLibrary, bodyFont);
 

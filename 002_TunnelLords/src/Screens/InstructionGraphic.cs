@@ -73,7 +73,7 @@ namespace TunnelLords.Screens
         /// </summary>
         void ChangeInputDevice(InputDevice inputDevice)
         {
-            if (inputDevice == InputDevice.KeyboardMouse)
+            if (inputDevice == InputDevice.Keyboard)
                 stringWithGraphic.Graphic = content.Load<Texture2D>("UserInterface/KeyboardKeys/CTRLKey");
             else
                 stringWithGraphic.Graphic = content.Load<Texture2D>("UserInterface/ControllerButtons/xboxControllerButtonA");                            

@@ -41,11 +41,11 @@ namespace TunnelLords.Screens
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            if (inputLibrary.CheckForCommandPressed(InputCommands.CancelMenu))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
                 TransitionOut();
-            else if (inputLibrary.CheckForCommandPressed(InputCommands.SelectMenuItem))
+            else if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
                 RemoveAllOfMineral();
-            else if (inputLibrary.CheckForCommandPressed(InputCommands.SellMenuItem))
+            else if (inputLibrary.CheckForCommandPressed(InputCommands.SellOne))
                 RemoveOneOfMineral();
 
             base.Update(gameTime);

@@ -29,7 +29,7 @@ namespace TunnelLords.Screens
                           SpriteFont titleFont,
                           SpriteFont bodyFont,
                           string gameWindowsWorkingDirectory) :
-            base(content, inputLibrary, soundManager, persistenceSource, PersistenceType.Read, titleFont, bodyFont, "Load Game", gameWindowsWorkingDirectory)
+            base(content, inputLibrary, soundManager, persistenceSource, PersistenceType.Loading, titleFont, bodyFont, "Load Game", gameWindowsWorkingDirectory)
         {
             gameLoader = new GameLoader(content);
             // Files are read as compressed.
@@ -96,9 +96,9 @@ namespace TunnelLords.Screens
 
             try
             {
-                // On Windows the load goes through the chosen storage container; other sources use
+                // On the Xbox the load goes through the chosen storage container; other sources use
                 // the overload that takes only the file name.
-                if (persistenceSource == PersistenceSource.Windows)
+                if (persistenceSource == PersistenceSource.Xbox360)
                     LoadedGame = gameLoader.Load(fileName, container);
                 else
                     LoadedGame = gameLoader.Load(fileName);

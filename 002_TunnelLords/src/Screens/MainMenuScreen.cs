@@ -163,9 +163,9 @@ namespace TunnelLords.Screens
             {                                
                 mainMenu.UpdateInput();
 
-                if (inputLibrary.CheckForCommandPressed(InputCommands.DoSomethingCommand))
+                if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
                     HandleMenuSelection();
-                else if (inputLibrary.CheckForCommandPressed(InputCommands.GoBackCommand))
+                else if (inputLibrary.CheckForCommandPressed(InputCommands.Exit))
                 {
                     MainMenuSelection = MainMenuSelection.Quit;
                     TransitionOut();
@@ -196,13 +196,13 @@ namespace TunnelLords.Screens
             string menuCommnd = (mainMenu.GetHighlightedItem as TextMenuItem).MenuCommand;
             switch (menuCommnd)
             {
-                case startNewGame: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.NewGame; break;                
-                case loadGame: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.LoadGame; break;
-                case quit: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.Quit; break;
-                case resumeGame: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.ResumeGame; break;
-                case options: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.Options; break;
-                case purchaseGame: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.UnlockFullGame; break;
-                case credits: MainMenuSelection = TunnelLords.Screens.MainMenuSelection.Credits; break;
+                case startNewGame: MainMenuSelection = MainMenuSelection.NewGame; break;                
+                case loadGame: MainMenuSelection = MainMenuSelection.LoadGame; break;
+                case quit: MainMenuSelection = MainMenuSelection.Quit; break;
+                case resumeGame: MainMenuSelection = MainMenuSelection.ResumeGame; break;
+                case options: MainMenuSelection = MainMenuSelection.Options; break;
+                case purchaseGame: MainMenuSelection = MainMenuSelection.UnlockFullGame; break;
+                case credits: MainMenuSelection = MainMenuSelection.Credits; break;
             }
             TransitionOut();
         }
@@ -225,7 +225,7 @@ namespace TunnelLords.Screens
             instructions = new ListOfGraphicsAndText(bodyFont);
             LayerDepth = LayerDepth;
 
-            if (newPrimaryInputDevice == InputDevice.KeyboardMouse)
+            if (newPrimaryInputDevice == InputDevice.Keyboard)
             {
                 string keyPath = "UserInterface/KeyboardKeys/";
                 instructions.AddGraphic(LoadTexture(keyPath + "UpKey"), " Move Up Menu");

@@ -1,6 +1,5 @@
 using System;
 using GameUtilities.Input;
-using GameUtilities.Misc;
 using GameUtilities.Sound;
 using GameUtilities.UserInterface;
 using GameUtilities.UserInterface.Menus;
@@ -115,7 +114,7 @@ namespace TunnelLords.Screens {
             // one highlighted after this frame's movement.
             optionsMenu.UpdateInput();
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.Confirm)) {
+            if (inputLibrary.CheckForCommandPressed(InputCommands.Accept)) {
                 HandleMenuSelection();
                 return;
             }
@@ -131,13 +130,13 @@ namespace TunnelLords.Screens {
             // Left and right change resolution only while the resolution item is highlighted;
             // elsewhere they do nothing here.
             if (isChangeResolutionHighlighted) {
-                if (inputLibrary.CheckForCommandPressed(InputCommands.Left)) {
+                if (inputLibrary.CheckForCommandPressed(InputCommands.MoveLeft)) {
                     SetStandardDisplaySize(false);
                     // The menu is rebuilt so the label shows the new size, with the highlight kept
                     // on the resolution item.
                     RebuildMenu("Resolution");
                 }
-                else if (inputLibrary.CheckForCommandPressed(InputCommands.Right)) {
+                else if (inputLibrary.CheckForCommandPressed(InputCommands.MoveRight)) {
                     SetStandardDisplaySize(true);
                     RebuildMenu("Resolution");
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameUtilities.Input;
-using GameUtilities.Output.Debug;
 using GameUtilities.Sound;
 using GameUtilities.UserInterface;
 using Microsoft.Xna.Framework;
@@ -15,7 +14,6 @@ using TunnelLords.Persistence;
 using TunnelLords.Menus;
 using TunnelLordsData;
 using GameUtilities.UserInterface.Menus;
-using GameUtilities.UserInterface.Undefined;
 using GameUtilities.UserInterface.ScreenTransitions;
 
 namespace TunnelLords.Screens
@@ -98,8 +96,8 @@ namespace TunnelLords.Screens
             this.menu.SetSelectorSprite(content.Load<Texture2D>("UserInterface/DrillshipPointer"));
             this.menu.SetCancelSound(null);
            
-            Rectangle parentScreenSize = new Rectangle(0, 0, UIHelper.GraphicsDeviceWidth,
-              UIHelper.GraphicsDeviceHeight);
+            Rectangle parentScreenSize = new Rectangle(0, 0, UIHelper.DesignScreenWidth,
+              UIHelper.DesignScreenHeight);
 
             // The warning screen is built before the instructions list and Position, and Update
             // and Draw read it unconditionally.
@@ -108,7 +106,7 @@ namespace TunnelLords.Screens
             this.title = new StaticText(titleFont);
             this.title.Text = titleText;
 
-            this.ResizeScreen(839, 600, ResizeType.PercentageOfScreen);
+            this.ResizeScreen(839, 600, ResizeType.OuterSize);
 
             this.horizontalRule = new HorizontalRule(content);
 
@@ -241,7 +239,7 @@ namespace TunnelLords.Screens
             // The icons are rebuilt in case the input device changed while the screen was hidden.
             this.BuildInstructionsList(inputLibrary.PrimaryInputDevice);
             this.Position = UIHelper.CenterObject(new Rectangle(0, 0,
-                 UIHelper.GraphicsDeviceWidth, UIHelper.GraphicsDeviceHeight),
+                 UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight),
                  this.ScreenRect);
 
 
@@ -275,7 +273,7 @@ namespace TunnelLords.Screens
         {
             base.TransitionOut();
             // The Xbox container is disposed when leaving. The PC path holds none.
-            if (this.persistenceSource == PersistenceSource.Xbox)
+            if (this.persistenceSource == PersistenceSource.Xbox360)
             {
                 if (this.container != null && !container.IsDisposed)
                 {
@@ -291,7 +289,7 @@ namespace TunnelLords.Screens
 
         public override void Update(GameTime gameTime)
         {
-            if (this.persistenceSource == PersistenceSource.Xbox)
+            if (this.persistenceSource == PersistenceSource.Xbox360)
             {
                 // While the Guide is showing, the whole update is skipped so input does not reach
                 // the screen.
@@ -332,7 +330,7 @@ namespace TunnelLords.Screens
 
             // Once the menu is built, a device that has been unplugged sends the player back to
             // device selection.
-            if (this.persistenceSource == PersistenceSource.Xbox &&
+            if (this.persistenceSource == PersistenceSource.Xbox360 &&
                 this.isWaitingForStorageDevice == false)
             {
                 this.CheckIfDeviceStillConnected();
@@ -415,7 +413,7 @@ namespace TunnelLords.Screens
                 return;
             }
 
-            if (this.inputLibrary.CheckForCommandPressed(InputCommands.Back))
+            if (this.inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
             {
                 this.transition.TransitionOut();
                 return;
@@ -423,21 +421,21 @@ namespace TunnelLords.Screens
 
             if (this.persistenceSource == PersistenceSource.PC)
             {
-                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Blue))
+                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Remove))
                 {
                     this.transitionInPcDeleteMessageBox();
                     return;
                 }
             }
-            else if (this.persistenceSource == PersistenceSource.Xbox)
+            else if (this.persistenceSource == PersistenceSource.Xbox360)
             {
-                if (this.inputLibrary.CheckForCommandPressed(InputCommands.ChangeDevice))
+                if (this.inputLibrary.CheckForCommandPressed(InputCommands.ChangeStorageDevice))
                 {
                     this.SelectDifferentDevice();
                     return;
                 }
 
-                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Blue))
+                if (this.inputLibrary.CheckForCommandPressed(InputCommands.Remove))
                 {
                     this.BuildXboxDeleteMessageBox();
                     return;
@@ -531,7 +529,7 @@ namespace TunnelLords.Screens
         private void BuildPCDeleteMessageBox()
         {
             Rectangle parentScreenSize = new Rectangle(0, 0,
-              UIHelper.GraphicsDeviceWidth, UIHelper.GraphicsDeviceHeight);
+              UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight);
 
             this.pcDeleteMessageBox = new ScreenWithTwoOptions(content, inputLibrary,
                  soundManager, "Delete Saved Game",
@@ -541,7 +539,7 @@ namespace TunnelLords.Screens
             this.pcDeleteMessageBox.ChangeMenuText("Delete", "Do Not Delete");
 
             this.pcDeleteMessageBox.ResizeScreen(620, 250,
-               ResizeType.FixedSize);
+               ResizeType.OuterSize);
 
             this.pcDeleteMessageBox.Position = UIHelper.CenterObject(parentScreenSize,
                 this.pcDeleteMessageBox.ScreenRect);
@@ -651,7 +649,7 @@ namespace TunnelLords.Screens
             // Reapplies the depth so the new list gets the offset below the title.
             this.LayerDepth = this.title.LayerDepth;
 
-            if (newPrimaryInputDevice == InputDevice.KeyboardAndMouse)
+            if (newPrimaryInputDevice == InputDevice.Keyboard)
             {
                 string folderLocation
                     = "UserInterface/KeyboardKeys/";
@@ -721,7 +719,7 @@ namespace TunnelLords.Screens
             this.warningScreen.ChangeBodyText(body);
 
             // Resized before centring, so the centring uses the final size.
-            this.warningScreen.ResizeScreen(720, 300, ResizeType.PercentageOfScreen);
+            this.warningScreen.ResizeScreen(720, 300, ResizeType.OuterSize);
 
             this.warningScreen.Position = UIHelper.CenterObject(parentScreenSize, this.warningScreen.ScreenRect);
         }

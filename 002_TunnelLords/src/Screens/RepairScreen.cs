@@ -32,7 +32,7 @@ namespace TunnelLords.Screens {
                 TransitionOut();
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.Confirm)) {
+            if (inputLibrary.CheckForCommandPressed(InputCommands.Accept)) {
                 purchaseRepairs();
             }
         }

@@ -19,7 +19,7 @@ namespace TunnelLords.Screens {
         public SaveScreen(ContentManager content, InputLibrary inputLibrary, SoundManager soundManager,
                           PersistenceSource persistenceSource, SpriteFont titleFont, SpriteFont bodyFont, 
                           string gameWindowsWorkingDirectory)
-            : base(content,inputLibrary,soundManager, persistenceSource, PersistenceType.Save, titleFont, bodyFont, 
+            : base(content,inputLibrary,soundManager, persistenceSource, PersistenceType.Saving, titleFont, bodyFont, 
                    "Save Game", gameWindowsWorkingDirectory) {
             gameSaver.CompressFileOnWindows = true;
             this.persistenceSource = persistenceSource;
@@ -70,7 +70,7 @@ namespace TunnelLords.Screens {
             try {
                 // Container saves need the storage container that was opened; other saves write
                 // straight to the file.
-                if (persistenceSource == PersistenceSource.Container) {
+                if (persistenceSource == PersistenceSource.Xbox360) {
                     // Save To The File
                     gameSaver.Save(menu.SelectedItemIndex, saveState, saveFilename, container);
                 }

@@ -33,7 +33,7 @@ namespace TunnelLords.Screens {
             UpdateInputDevice(inputLibrary.PrimaryInputDevice);
             // The screen has a fixed 839x600 layout; the hint positions below depend on
             // ScreenRect.
-            ResizeScreen(839, 600, ResizeType.FixedSizeFonts);
+            ResizeScreen(839, 600, ResizeType.OuterSize);
         }
 
         public override float LayerDepth {

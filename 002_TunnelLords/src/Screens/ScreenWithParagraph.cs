@@ -46,7 +46,7 @@ namespace TunnelLords.Screens
 
             // The size is applied before the transition is built, because the transition captures
             // ScreenRect's width and height at construction.
-            this.ResizeScreen(839, 600, ResizeType.PercentageOfScreen);
+            this.ResizeScreen(839, 600, ResizeType.OuterSize);
 
             paragraph = new Paragraph(13, bodyFont.LineSpacing);
             // Text wraps at 769 pixels, which fits inside the 839-wide screen once the 35-pixel
@@ -155,7 +155,7 @@ namespace TunnelLords.Screens
                 // Green only skips while text is still typing. Once the paragraph is complete the
                 // press is left for other handling.
                 if (paragraph.IsParagraphCompletlyDisplayed == false &&
-                    inputLibrary.CheckForCommandPressed(InputCommands.Green))
+                    inputLibrary.CheckForCommandPressed(InputCommands.Accept))
                 {
                     this.ForceParagraphComplete();
                 }

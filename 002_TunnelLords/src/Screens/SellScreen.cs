@@ -28,7 +28,7 @@ namespace TunnelLords.Screens
         public SellScreen(ContentManager content,
             InputLibrary inputLibrary, SoundManager soundManager,
             SpriteFont titleFont, SpriteFont bodyFont,
-            Dictionary<string, TunnelLordsData.Mineral> mineralDic)
+            Dictionary<string, Mineral> mineralDic)
             : base(content, inputLibrary,
                 soundManager, titleFont, bodyFont, "Eridani Smelting Incorporated",
                 mineralDic, " Sell all of mineral type",
@@ -51,15 +51,15 @@ namespace TunnelLords.Screens
         {
             // Back is checked even when the screen is inactive. Selling only happens while it is
             // active, and only one command is handled per frame.
-            if (this.inputLibrary.CheckForCommandPressed(InputCommands.Back))
+            if (this.inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
             {
                 this.TransitionOut();
             }
-            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.Green) && IsActive)
+            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.Accept) && IsActive)
             {
                 this.sellAll();
             }
-            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.BlueMenu) && IsActive)
+            else if (this.inputLibrary.CheckForCommandPressed(InputCommands.SellOne) && IsActive)
             {
                 this.sellOne();
             }

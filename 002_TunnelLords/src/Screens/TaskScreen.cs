@@ -154,7 +154,7 @@ namespace TunnelLords.Screens
             {
                 TransitionOut();
             }
-            else if (inputLibrary.CheckForCommandPressed(InputCommands.Select))
+            else if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 handleMenuInput();
             }

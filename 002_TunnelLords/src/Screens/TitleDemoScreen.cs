@@ -46,7 +46,7 @@ namespace TunnelLords.Screens
 
             // The border and background are sized before the paragraph is built, because the
             // paragraph wraps to ScreenRect.Width - 20.
-            ResizeScreen(650, 400, ResizeType.ResizeBackground);
+            ResizeScreen(650, 400, ResizeType.OuterSize);
 
             // Make the background a little less transparent than normal
             Color gradientColor = BackgroundGradientColorStart;
@@ -170,20 +170,20 @@ namespace TunnelLords.Screens
                 handleMenuInput();
             else
             {
-                if (inputLibrary.CheckForCommandPressed(InputCommands.SelectMenuItem))
+                if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
                     paragraph.QuicklyFinishDisplayingText();
             }
         }
 
         private void handleMenuInput()
         {
-            if (inputLibrary.CheckForCommandPressed(InputCommands.CancelMenu))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
             {
                 TransitionOut();
                 return;
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.SelectMenuItem))
+            if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 if (openWebsiteSelected)
                 {

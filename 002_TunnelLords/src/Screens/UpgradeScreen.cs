@@ -114,7 +114,7 @@ namespace TunnelLords.Screens
             {
                 TransitionOut();
             }
-            else if (inputLibrary.CheckForCommandPressed(InputCommands.Select))
+            else if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 // The purchase acts on the item highlighted in the previous frame, because the
                 // menu's own input is processed after this.

@@ -26,7 +26,7 @@ namespace TunnelLords.Drillship.Movement
             }
             LocalArea localArea = moveData.LocalArea;
             if (localArea.South == null ||
-                localArea.South.TileType != TunnelLordsData.TileType.Diggable)
+                localArea.South.TileType != TunnelLordsData.TileType.Drillable)
             {
                 return false;
             }
@@ -42,7 +42,7 @@ namespace TunnelLords.Drillship.Movement
             }
             LocalArea localArea = moveData.LocalArea;
             if (localArea.West == null ||
-                localArea.West.TileType != TunnelLordsData.TileType.Diggable)
+                localArea.West.TileType != TunnelLordsData.TileType.Drillable)
             {
                 return false;
             }
@@ -57,7 +57,7 @@ namespace TunnelLords.Drillship.Movement
             }
             LocalArea localArea = moveData.LocalArea;
             if (localArea.East == null ||
-                localArea.East.TileType != TunnelLordsData.TileType.Diggable)
+                localArea.East.TileType != TunnelLordsData.TileType.Drillable)
             {
                 return false;
             }

@@ -302,7 +302,7 @@ namespace TunnelLords.Drillship.Movement
 
         private void updateMovingHoriz(GameTime gameTime, LocalArea localArea)
         {
-            NumberSign numberSign = NumberSign.Zero;
+            NumberSign numberSign = NumberSign.Dampen;
 
             if(moveData.DrillshipState == DrillshipState.MovingLeft)
             {
