@@ -104,7 +104,6 @@ namespace TunnelLords
             } else if (!achievements[GameAchievement.AllMineralsMined] && gameEvent is MineralMined)
             {
                 addMinedMineral((gameEvent as MineralMined).MineralName);
-                completeAchievement(GameAchievement.AllMineralsMined);
             }
         }
 

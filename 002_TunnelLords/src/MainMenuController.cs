@@ -224,6 +224,12 @@ namespace TunnelLords
                 ActiveControllerConnected = true;
             }
 
+            // CONTROL or ENTER on the keyboard makes the keyboard the primary device instead.
+            if (inputLibrary.CheckForCommandPressed(GameUtilities.Input.InputCommands.Accept, GameUtilities.Input.InputDevice.Keyboard)) {
+                inputLibrary.PrimaryInputDevice = GameUtilities.Input.InputDevice.Keyboard;
+                ActiveControllerConnected = true;
+            }
+
             // Player index text is shown in upper case, for example "ONE".
             string activePlayer = "Please reconnect controller number " + inputLibrary.ActivePlayer.ToString().ToUpper() + ".";
             pcControllerDisconnectText[0] = activePlayer;

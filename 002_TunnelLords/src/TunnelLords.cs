@@ -54,6 +54,7 @@ namespace TunnelLords
 
         private SpriteFont titleFont, bodyFont;
         private TaskManager taskManager;
+        private AchievementManager achievementManager;
 
         private GameBuilder gameBuilder;
 
@@ -78,6 +79,7 @@ namespace TunnelLords
             // Settings and local saves go under the user's documents folder, so this path must be
             // set before the settings manager is built.
             gameWindowsWorkingDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/My Games/Tunnel Lords";
+            System.IO.Directory.CreateDirectory(gameWindowsWorkingDirectory);
 
             settingsManager = new SettingsManager(buildPlatform, gameWindowsWorkingDirectory);
             // Settings are read in the constructor because the render manager needs the resolution
@@ -172,6 +174,11 @@ namespace TunnelLords
             gameState = GameState.MainMenu;
 
             musicManager.PlayTrack("TitleTrack", true, false, 0f);
+
+            if (isDebugMode)
+            {
+                AddSafeArea();
+            }
         }
 
 
@@ -242,6 +249,11 @@ namespace TunnelLords
                 // effect at once.
                 map.SetTrialMode(mainMenuController.CheckIfDemoMode());
                 map.UpdateHud(gameTime);
+            }
+
+            if (isDebugMode)
+            {
+                UpdateCheatAndDebug();
             }
 
             switch (gameState)
@@ -516,6 +528,15 @@ namespace TunnelLords
 
             renderManager.AddMap(map);
 
+            // The last game's manager stops hearing the shared map; the new one starts from the
+            // achievements saved so far.
+            if (achievementManager != null)
+            {
+                achievementManager.ActiveMineMap = null;
+            }
+            achievementManager = settingsManager.InitializeAchievementManager(map, drillshipStateInfo);
+            achievementManager.AchievementOccurred += AchiementEventOccured;
+
             //rewards/Events are rebuilt every time a new game is loaded or started
             SetRewardManager(saveData);
 
@@ -531,6 +552,13 @@ namespace TunnelLords
             if (gameEvent is AchievementEarned)
             {
                 Console.WriteLine((gameEvent as AchievementEarned).GameAchievement.ToString());
+
+                // The manager sets the flag after this handler, so it is set here for the write.
+                AchievementsData achievementsData = achievementManager.GetAchievementsData();
+                achievementsData.Achievements[(gameEvent as AchievementEarned).GameAchievement] = true;
+                SettingsData settings = settingsManager.DeserializeSettings();
+                settings.AchievementsData = achievementsData;
+                settingsManager.SerializeSettings(settings);
             }
         }
 

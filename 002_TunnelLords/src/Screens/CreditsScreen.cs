@@ -105,9 +105,9 @@ namespace TunnelLords.Screens
             {
                 splash.Position = value;
 
-                // The centered rectangle's Y value is used as the table's X coordinate. The
-                // table's Y is fixed at 400 pixels above the splash bottom.
-                creditsTable.Position = new Vector2( UIHelper.CenterObject( splash.ScreenRect, creditsTable.ScreenRect ).Y,
+                // The table is centred across the splash; its Y is fixed at 400 pixels above the
+                // splash bottom.
+                creditsTable.Position = new Vector2( UIHelper.CenterObject( splash.ScreenRect, creditsTable.ScreenRect ).X,
                                          splash.ScreenRect.Bottom - 400 );
                 // versionRelativePos is an offset from the splash's bottom-left corner.
                 version.Position = new Vector2( splash.ScreenRect.Left, splash.ScreenRect.Bottom ) + versionRelativePos;

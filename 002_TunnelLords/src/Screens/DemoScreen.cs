@@ -152,7 +152,7 @@ namespace TunnelLords.Screens
             // Clearing the selection keeps the screen open after launching the browser, so the
             // link can be opened again.
             submitMenu.ClearSelectedItems();
-            Process.Start( itchUrl );
+            Process.Start(new ProcessStartInfo(itchUrl) { UseShellExecute = true });
         }
 
         private void updateSubmitMenuInput()

@@ -335,6 +335,8 @@ namespace TunnelLords.Screens {
             saveData.ResolutionData.FullScreen = renderManager.FullScreen;
             saveData.ResolutionData.ResolutionHeight = renderManager.UserSetScreenHeight;
             saveData.ResolutionData.ResolutionWidth = renderManager.UserSetScreenWidth;
+            // This screen does not change the achievements: the saved ones are written back.
+            saveData.AchievementsData = settingsManager.DeserializeSettings().AchievementsData;
             settingsManager.SerializeSettings(saveData);
         }
 

@@ -200,7 +200,7 @@ namespace TunnelLords.Screens
             submitMenu.ClearSelectedItems();
             // The URL is handed to the shell, so it opens in the default browser. The selection is
             // cleared first so one press opens one page and the screen stays open.
-            Process.Start(itchUrl);
+            Process.Start(new ProcessStartInfo(itchUrl) { UseShellExecute = true });
         }
 
         private void buildParagraph(SpriteFont bodyFont, BuildPlatform buildPlatform)

@@ -36,9 +36,9 @@ namespace TunnelLords.Settings
 			}
 			else
 			{
-				// Only the text file is read here; the binary achievements file is not loaded on
-				// this path.
-				return textSettingsSerializer.DeserializeSettings();
+				SettingsData settingsData = textSettingsSerializer.DeserializeSettings();
+				settingsData.AchievementsData = settingsLoader.Load(intenralSettingsPath);
+				return settingsData;
 			}
 		}
 

@@ -182,7 +182,7 @@ namespace TunnelLords.Drillship.Movement
 
             // A new MovementData is built each frame, carrying over state and the falling/flying
             // flags while taking fresh input and area.
-            moveData = new MovementData(direction, localArea, drillshipState, moveData.IsFalling, moveData.IsFlying);
+            moveData = new MovementData(direction, localArea, drillshipState, moveData.IsFlying, moveData.IsFalling);
         }
 
         private void updateNonDrilling(GameTime gameTime, bool allowDrillshipInput, MovementData moveData)
