@@ -3,17 +3,14 @@
 # ./build.sh start  installs what is missing, builds and starts the game (under Xvfb where there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
-packages="libsdl2-2.0-0 libopenal1 libfreeimage-dev ffmpeg fontconfig fonts-dejavu-core xvfb xdg-utils"
+packages="libsdl2-2.0-0 libopenal1 libopenal-dev libfreeimage-dev ffmpeg fontconfig fonts-dejavu-core fonts-dejavu-extra xvfb xdg-utils"
 missing=$(for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
     apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing >/dev/null
 fi
-# mgcb's audio importers run mgcb-ffprobe and mgcb-ffmpeg; Debian's ffmpeg serves under those names.
-mkdir -p .mgcb-bin
-ln -sf "$(command -v ffmpeg)" .mgcb-bin/mgcb-ffmpeg
-ln -sf "$(command -v ffprobe)" .mgcb-bin/mgcb-ffprobe
-export PATH="$PWD/.mgcb-bin:$PATH" DOTNET_ROLL_FORWARD=Major DOTNET_CLI_TELEMETRY_OPTOUT=1
-dotnet tool restore >/dev/null
+export DOTNET_CLI_TELEMETRY_OPTOUT=1
+# OpenAL Soft fails to open without a sound card unless it is given its null output.
+[ -e /dev/snd ] || export ALSOFT_DRIVERS=null
 if [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:97
     pgrep -f "Xvfb :97" >/dev/null || { Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 & sleep 2; }
