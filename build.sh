@@ -3,7 +3,7 @@
 # ./build.sh start  installs what is missing, builds and starts the game (under Xvfb where there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
-packages="libsdl2-2.0-0 libopenal1 libopenal-dev libfreeimage-dev ffmpeg fontconfig fonts-dejavu-core fonts-dejavu-extra xvfb xdg-utils"
+packages="libsdl2-2.0-0 libopenal1 libopenal-dev libfreeimage-dev ffmpeg fontconfig fonts-dejavu-core fonts-dejavu-extra xvfb openbox xdg-utils"
 missing=$(for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
     apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing >/dev/null
@@ -13,7 +13,8 @@ export DOTNET_CLI_TELEMETRY_OPTOUT=1
 [ -e /dev/snd ] || export ALSOFT_DRIVERS=null
 if [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:97
-    pgrep -f "Xvfb :97" >/dev/null || { Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 & sleep 2; }
+    # A window manager, as on a desktop: full screen needs one.
+    pgrep -f "Xvfb :97" >/dev/null || { Xvfb :97 -screen 0 1280x720x24 >/dev/null 2>&1 & sleep 2; openbox >/dev/null 2>&1 & }
 fi
 case "${1:-test}" in
     test) dotnet test TunnelLords.slnx ;;
