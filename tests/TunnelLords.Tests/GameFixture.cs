@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+// One game runs at a time: MonoGame's keyboard and window are global.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TunnelLords.Tests
+{
+    /// <summary>
+    /// The whole game, started once as Program.Main starts it (it needs a display), with its
+    /// settings and saves in a temporary home.
+    /// </summary>
+    public class GameFixture : IDisposable
+    {
+        public readonly string Home = Path.Combine(Path.GetTempPath(), "TunnelLordsGame" + Guid.NewGuid());
+
+        public GameFixture()
+        {
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Game = new global::TunnelLords.TunnelLords();
+            Game.RunOneFrame();
+        }
+
+        internal global::TunnelLords.TunnelLords Game { get; private set; }
+
+        /// <summary>
+        /// A private field of the game, such as its map or ship.
+        /// </summary>
+        internal T Get<T>(string field)
+        {
+            return (T)typeof(global::TunnelLords.TunnelLords).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        }
+
+        /// <summary>
+        /// Runs the game loop for the given number of frames (about 1/60 s each).
+        /// </summary>
+        internal void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Game.RunOneFrame();
+            }
+        }
+
+        /// <summary>
+        /// Holds the keys down, as the window would report them, for the given frames, then lets
+        /// them go for one frame.
+        /// </summary>
+        internal void Hold(int frames, params Keys[] keys)
+        {
+            var down = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            down.AddRange(keys);
+            Frames(frames);
+            down.RemoveAll(key => Array.IndexOf(keys, key) >= 0);
+            Frames(1);
+        }
+
+        internal void Press(params Keys[] keys)
+        {
+            Hold(1, keys);
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+            Directory.Delete(Home, true);
+        }
+    }
+}
