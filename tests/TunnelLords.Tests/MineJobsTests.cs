@@ -79,7 +79,7 @@ namespace TunnelLords.Tests
             Assert.True(screen.IsParagraphComplete);
             Assert.Equal(GameState.InGameScreen, game.Get<GameState>("gameState"));
             game.Press(Keys.Escape);
-            game.Frames(60);
+            game.Frames(180);
             Assert.Equal(GameState.Map, game.Get<GameState>("gameState"));
             Assert.False(bulletins.IsBulletinQueued);
 

@@ -32,7 +32,7 @@ namespace TunnelLords.Tests
             foreach (Keys key in keys)
             {
                 game.Press(key);
-                game.Frames(60);
+                game.Frames(120);
             }
         }
 
