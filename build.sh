@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# ./build.sh test   installs what is missing, builds the solution (content included) and runs the tests
+# ./build.sh test   installs what is missing, builds the solution (content included) and runs the tests under Xvfb
 # ./build.sh start  installs what is missing, builds and starts the game (under Xvfb where there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -11,7 +11,8 @@ fi
 export DOTNET_CLI_TELEMETRY_OPTOUT=1
 # OpenAL Soft fails to open without a sound card unless it is given its null output.
 [ -e /dev/snd ] || export ALSOFT_DRIVERS=null
-if [ -z "${DISPLAY:-}" ]; then
+# The tests always run under their own Xvfb, whose screen size they rely on.
+if [ "${1:-test}" = test ] || [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:97
     # A window manager, as on a desktop: full screen needs one.
     pgrep -f "Xvfb :97" >/dev/null || { Xvfb :97 -screen 0 1280x720x24 >/dev/null 2>&1 & sleep 2; openbox >/dev/null 2>&1 & }

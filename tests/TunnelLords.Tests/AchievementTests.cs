@@ -23,8 +23,7 @@ namespace TunnelLords.Tests
         {
             MenuDriver.Choose(game, "Start New Game");
             // The map raises one event per mineral mined, as drilling does.
-            var mined = (Action<GameEvent>)typeof(MineMap).GetField("GameEventOccurred", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(game.Get<MineMap>("map"));
+            var mined = GameFixture.Field<Action<GameEvent>>(game.Get<MineMap>("map"), "GameEventOccurred");
             mined(new MineralMined("Iron"));
             mined(new MineralMined("Copper"));
 

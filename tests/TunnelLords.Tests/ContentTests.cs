@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameUtilities.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -46,8 +45,7 @@ namespace TunnelLords.Tests
                 o => Assert.True(tiles.ContainsKey(o.Name) || tiles.ContainsKey(o.Name + "1"), o.Name));
 
             // A mined tile of the Mineral group is sold, gauged and shown by its name.
-            object mineralText = typeof(MineMap).GetField("mineralText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Get<MineMap>("map"));
-            var mineralTexts = (Dictionary<string, Texture2D>)mineralText.GetType().GetField("textureDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mineralText);
+            var mineralTexts = GameFixture.Field<Dictionary<string, Texture2D>>(game.Get<MineMap>("map"), "mineralText", "textureDic");
             Assert.All(tiles.Values.Where(t => t.Group == "Mineral"), t =>
             {
                 Assert.Contains(t.Name, minerals.Keys);

@@ -33,7 +33,33 @@ namespace TunnelLords.Tests
         /// </summary>
         internal T Get<T>(string field)
         {
-            return (T)typeof(global::TunnelLords.TunnelLords).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+            return Field<T>(Game, field);
+        }
+
+        /// <summary>
+        /// Follows private fields from an object, e.g. the map's HUD manager and then its screen;
+        /// a field may be declared by a base class.
+        /// </summary>
+        internal static T Field<T>(object owner, params string[] path)
+        {
+            foreach (string name in path)
+            {
+                Type type = owner.GetType();
+                while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null)
+                {
+                    type = type.BaseType;
+                }
+                owner = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            }
+            return (T)owner;
+        }
+
+        /// <summary>
+        /// The keys the window reports as held down.
+        /// </summary>
+        internal static List<Keys> HeldKeys
+        {
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
         /// <summary>
@@ -53,7 +79,7 @@ namespace TunnelLords.Tests
         /// </summary>
         internal void Hold(int frames, params Keys[] keys)
         {
-            var down = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            List<Keys> down = HeldKeys;
             down.AddRange(keys);
             Frames(frames);
             down.RemoveAll(key => Array.IndexOf(keys, key) >= 0);

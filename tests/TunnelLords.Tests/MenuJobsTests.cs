@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using GameUtilities.Input;
 using GameUtilities.Sound;
 using GameUtilities.UserInterface;
@@ -21,11 +20,6 @@ namespace TunnelLords.Tests
     /// </summary>
     internal static class MenuDriver
     {
-        internal static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>
         /// Presses the keys one by one, giving the screens time to slide after each key other
         /// than an arrow.
@@ -41,13 +35,13 @@ namespace TunnelLords.Tests
 
         internal static object Active(GameFixture game)
         {
-            return Field<object>(game.Get<MainMenuController>("mainMenuController"), "activeScreen");
+            return GameFixture.Field<object>(game.Get<MainMenuController>("mainMenuController"), "activeScreen");
         }
 
         internal static string Highlighted(GameFixture game)
         {
-            var screen = Field<MainMenuScreen>(game.Get<MainMenuController>("mainMenuController"), "mainMenuScreen");
-            return ((TextMenuItem)Field<Menu1DColumn>(screen, "mainMenu").GetHighlightedItem).MenuCommand;
+            var screen = GameFixture.Field<MainMenuScreen>(game.Get<MainMenuController>("mainMenuController"), "mainMenuScreen");
+            return ((TextMenuItem)GameFixture.Field<Menu1DColumn>(screen, "mainMenu").GetHighlightedItem).MenuCommand;
         }
 
         /// <summary>
@@ -87,7 +81,7 @@ namespace TunnelLords.Tests
         {
             MenuDriver.Choose(game, "Unlock Full Game");
             var demo = Assert.IsType<TitleDemoScreen>(MenuDriver.Active(game));
-            Assert.Equal("https://alberex.itch.io/tunnel-lords", MenuDriver.Field<string>(demo, "itchUrl"));
+            Assert.Equal("https://alberex.itch.io/tunnel-lords", GameFixture.Field<string>(demo, "itchUrl"));
 
             // Enter first finishes the text, then Continue Playing Demo is chosen.
             MenuDriver.Press(game, Keys.Enter, Keys.Down, Keys.Enter);
@@ -135,9 +129,9 @@ namespace TunnelLords.Tests
         [Fact]
         public void CreditsTableIsCentredAcrossTheSplash()
         {
-            var credits = MenuDriver.Field<CreditsScreen>(game.Get<MainMenuController>("mainMenuController"), "creditsScreen");
-            Rectangle table = MenuDriver.Field<StringTable>(credits, "creditsTable").ScreenRect;
-            Rectangle splash = MenuDriver.Field<StaticSprite>(credits, "splash").ScreenRect;
+            var credits = GameFixture.Field<CreditsScreen>(game.Get<MainMenuController>("mainMenuController"), "creditsScreen");
+            Rectangle table = GameFixture.Field<StringTable>(credits, "creditsTable").ScreenRect;
+            Rectangle splash = GameFixture.Field<StaticSprite>(credits, "splash").ScreenRect;
             Assert.InRange(table.Center.X - splash.Center.X, -1, 1);
         }
 
@@ -200,9 +194,9 @@ namespace TunnelLords.Tests
             MenuDriver.Highlight(game, "Quit");
             // Run loops over frames until the platform is exiting. Enter is held by hand, as no
             // frame may run after that: the game then has no map to update.
-            object platform = MenuDriver.Field<object>(game.Game, "Platform");
-            Func<int> exiting = () => MenuDriver.Field<int>(platform, "_isExiting");
-            var down = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            object platform = GameFixture.Field<object>(game.Game, "Platform");
+            Func<int> exiting = () => GameFixture.Field<int>(platform, "_isExiting");
+            List<Keys> down = GameFixture.HeldKeys;
             down.Add(Keys.Enter);
             for (int i = 0; i < 300 && exiting() == 0; i++)
             {

@@ -15,18 +15,6 @@ namespace TunnelLords.Tests
     internal static class Mine
     {
         /// <summary>
-        /// Follows private fields from an object, e.g. the map's HUD manager and then its screen.
-        /// </summary>
-        internal static T Field<T>(object owner, params string[] path)
-        {
-            foreach (string name in path)
-            {
-                owner = owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-            }
-            return (T)owner;
-        }
-
-        /// <summary>
         /// Enter through controller select or the main menu until a new game is on the map.
         /// </summary>
         internal static MineMap NewGame(GameFixture game)
@@ -67,7 +55,7 @@ namespace TunnelLords.Tests
         {
             MineMap map = Mine.NewGame(game);
             var bulletins = game.Get<BulletinManager>("bulletinManager");
-            var screen = Mine.Field<BulletinScreen>(game.Get<ScreenController>("inGameScreenController"), "bulletinScreen");
+            var screen = GameFixture.Field<BulletinScreen>(game.Get<ScreenController>("inGameScreenController"), "bulletinScreen");
 
             game.Press(Keys.LeftControl);
             for (int i = 0; i < 120 && !screen.IsActive; i++)
@@ -86,7 +74,7 @@ namespace TunnelLords.Tests
             Mine.DigShaft(map, map.TownLevel + 7);
             game.Frames(150);
             Assert.True(bulletins.IsBulletinQueued);
-            Assert.True(Mine.Field<HudScreen>(map, "hudManager", "hudScreen").IsCommunicationActive);
+            Assert.True(GameFixture.Field<HudScreen>(map, "hudManager", "hudScreen").IsCommunicationActive);
         }
     }
 
@@ -105,7 +93,7 @@ namespace TunnelLords.Tests
             MineMap map = Mine.NewGame(game);
             var ship = game.Get<DrillshipStateInfo>("drillshipStateInfo");
             var sounds = game.Get<SoundManager>("soundManager");
-            var shown = Mine.Field<TextThatFlashesBetweenStrings>(map, "hudManager", "hudScreen", "hudWarningScreen", "flashingText");
+            var shown = GameFixture.Field<TextThatFlashesBetweenStrings>(map, "hudManager", "hudScreen", "hudWarningScreen", "flashingText");
             // One update a frame, so a warning's short sound is still listed when it is checked.
             game.Game.IsFixedTimeStep = false;
 
@@ -177,16 +165,16 @@ namespace TunnelLords.Tests
         public void AFallingShipStaysFallingAndNotFlyingFromFrameToFrame()
         {
             MineMap map = Mine.NewGame(game);
-            var moves = Mine.Field<DrillshipMoveManager>(map, "moveManager");
+            var moves = GameFixture.Field<DrillshipMoveManager>(map, "moveManager");
 
             Mine.DigShaft(map, map.TownLevel + 12);
             game.Frames(1);
-            var falling = Mine.Field<MovementData>(moves, "moveData");
+            var falling = GameFixture.Field<MovementData>(moves, "moveData");
             Assert.True(falling.IsFalling);
             // The next frame starts by carrying the flags over into new move data.
             typeof(DrillshipMoveManager).GetMethod("initializeMoveData", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(moves, new object[] { false, falling.LocalArea });
-            var next = Mine.Field<MovementData>(moves, "moveData");
+            var next = GameFixture.Field<MovementData>(moves, "moveData");
             Assert.True(next.IsFalling);
             Assert.False(next.IsFlying);
         }
@@ -206,14 +194,14 @@ namespace TunnelLords.Tests
         {
             MineMap map = Mine.NewGame(game);
             var screens = game.Get<ScreenController>("inGameScreenController");
-            int trialEndDepth = Mine.Field<int>(map, "trialEndDepth");
+            int trialEndDepth = GameFixture.Field<int>(map, "trialEndDepth");
 
             Mine.DigShaft(map, trialEndDepth);
             game.Frames(400);
             for (int round = 0; round < 2; round++)
             {
                 game.Hold(10, Keys.Down);
-                var demo = Assert.IsType<DemoScreen>(Mine.Field<object>(screens, "activeScreen"));
+                var demo = Assert.IsType<DemoScreen>(GameFixture.Field<object>(screens, "activeScreen"));
                 for (int i = 0; i < 120 && !demo.IsActive; i++)
                 {
                     game.Frames(1);
@@ -245,7 +233,7 @@ namespace TunnelLords.Tests
                 MineMap map = Mine.NewGame(game);
                 empty(game.Get<DrillshipStateInfo>("drillshipStateInfo"));
                 game.Frames(2);
-                Assert.True(Mine.Field<bool>(map, "isDead"));
+                Assert.True(GameFixture.Field<bool>(map, "isDead"));
                 game.Frames(10 * 60 + 30);
                 Assert.Equal(GameState.MainMenu, game.Get<GameState>("gameState"));
                 Assert.False(map.IsMapLoaded);
@@ -270,8 +258,8 @@ namespace TunnelLords.Tests
             rewards.AccomplishReward("BuildSpacePort");
             rewards.AccomplishReward("BuildRocket");
             rewards.AccomplishReward("LaunchRocket");
-            var rocket = Mine.Field<Spaceship>(map, "spaceshipManager", "spaceship");
-            var camera = Mine.Field<Camera>(map, "camera");
+            var rocket = GameFixture.Field<Spaceship>(map, "spaceshipManager", "spaceship");
+            var camera = GameFixture.Field<Camera>(map, "camera");
 
             game.Frames(60);
             Assert.Equal(Spaceship.RocketStage.Countdown, rocket.CurrentRocketStage);

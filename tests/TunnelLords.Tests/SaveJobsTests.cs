@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameUtilities.UserInterface;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -34,11 +33,6 @@ namespace TunnelLords.Tests
                 game.Press(key);
                 game.Frames(120);
             }
-        }
-
-        private static T field<T>(System.Type type, object owner, string name)
-        {
-            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         [Fact]
@@ -76,15 +70,15 @@ namespace TunnelLords.Tests
             byte[] bytes = File.ReadAllBytes(file);
             File.WriteAllBytes(file, bytes[..(bytes.Length / 2)]);
             Press(game, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter);
-            var loadScreen = field<LoadScreen>(typeof(MainMenuController), game.Get<MainMenuController>("mainMenuController"), "loadScreen");
+            var loadScreen = GameFixture.Field<LoadScreen>(game.Get<MainMenuController>("mainMenuController"), "loadScreen");
             Assert.True(loadScreen.WarningScreenActive);
             Press(game, Keys.Enter);
             Assert.True(map.IsMapLoaded);
 
             // Load Game (still highlighted) again; X asks, Delete removes the file and blanks the
             // slot, then X on the blank slot opens no box.
-            var menu = field<SaveGameMenu>(typeof(PersistenceScreen), loadScreen, "menu");
-            var deleteBox = field<Screen>(typeof(PersistenceScreen), loadScreen, "pcDeleteMessageBox");
+            var menu = GameFixture.Field<SaveGameMenu>(loadScreen, "menu");
+            var deleteBox = GameFixture.Field<Screen>(loadScreen, "pcDeleteMessageBox");
             Press(game, Keys.Enter, Keys.X);
             Assert.False(deleteBox.IsHidden);
             Press(game, Keys.Enter);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using TunnelLords.Drillship;
@@ -58,7 +57,7 @@ namespace TunnelLords.Tests
         /// </summary>
         private void driveTo(int x)
         {
-            var keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            List<Keys> keys = GameFixture.HeldKeys;
             keys.Add(map.CurrentLocation.X < x ? Keys.Right : Keys.Left);
             for (int i = 0; i < 600 && map.CurrentLocation.X != x; i++)
             {
@@ -96,7 +95,7 @@ namespace TunnelLords.Tests
             Assert.Equal(TileType.Empty, map.GetTilesSpanned()[0].TileType);
             Assert.Equal(1, ship.MineralAmount("Iron"));
             Assert.Equal(1, ship.MineralAmount("Copper"));
-            var mineralText = (MineralText)typeof(MineMap).GetField("mineralText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+            var mineralText = GameFixture.Field<MineralText>(map, "mineralText");
             Assert.Equal(new Point(4, town + 1), mineralText.StartPosition);
             Assert.True(ship.CurrentFuel < ship.MaxFuel);
             game.Hold(60, Keys.Up);
@@ -199,7 +198,7 @@ namespace TunnelLords.Tests
                 Assert.Equal(step.Item3, tileName(step.Item2, town));
             }
             Assert.Equal(new[] { "BuildFactory", "BuildLaboratory", "BuildPowerPlant", "BuildSpacePort", "BuildRocket" }, tasks.GetCompletedTasks);
-            var rocket = (SpaceshipManager)typeof(MineMap).GetField("spaceshipManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+            var rocket = GameFixture.Field<SpaceshipManager>(map, "spaceshipManager");
             Assert.Equal(new Point(17, town - 2), rocket.StartPosition);
         }
 
