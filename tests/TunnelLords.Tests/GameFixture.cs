@@ -91,6 +91,19 @@ namespace TunnelLords.Tests
             Hold(1, keys);
         }
 
+        /// <summary>
+        /// Presses the keys one after another, running the given frames after each so that a
+        /// screen can open or close.
+        /// </summary>
+        internal void PressEach(int frames, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Press(key);
+                Frames(frames);
+            }
+        }
+
         public void Dispose()
         {
             Game.Dispose();

@@ -28,8 +28,7 @@ namespace TunnelLords.Tests
         {
             foreach (Keys key in keys)
             {
-                game.Press(key);
-                game.Frames(key >= Keys.Left && key <= Keys.Down ? 2 : 40);
+                game.PressEach(key >= Keys.Left && key <= Keys.Down ? 2 : 40, key);
             }
         }
 

@@ -23,27 +23,15 @@ namespace TunnelLords.Tests
             this.game = game;
         }
 
-        /// <summary>
-        /// Presses each key in turn, giving the screens a second to move.
-        /// </summary>
-        internal static void Press(GameFixture game, params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                game.Press(key);
-                game.Frames(120);
-            }
-        }
-
         [Fact]
         public void SaveAtTheHouseLoadsBackAndTheLoadScreenWarnsAndDeletes()
         {
             // Controller select, Start New Game; at the house Enter first shows the queued bulletin,
             // whose first Enter may only finish its typing.
-            Press(game, Keys.Enter, Keys.Enter, Keys.Enter);
+            game.PressEach(120, Keys.Enter, Keys.Enter, Keys.Enter);
             for (int i = 0; i < 2 && game.Get<GameState>("gameState") != GameState.Map; i++)
             {
-                Press(game, Keys.Enter);
+                game.PressEach(120, Keys.Enter);
             }
 
             var ship = game.Get<DrillshipStateInfo>("drillshipStateInfo");
@@ -55,12 +43,12 @@ namespace TunnelLords.Tests
             TaskData task = game.Get<TaskManager>("taskManager").GetTask(new List<Tile> { signpost });
             task.TaskRequirements[0].CompletedAmount = 100;
             string[] tiles = map.PrepareSaveData().Select(t => t.Name).ToArray();
-            Press(game, Keys.Enter, Keys.Enter);
+            game.PressEach(120, Keys.Enter, Keys.Enter);
             string file = Path.Combine(game.Get<string>("gameWindowsWorkingDirectory"), "Save1.sav");
             Assert.True(File.Exists(file));
 
             // Title menu, Start New Game (a new random map), title menu, Load Game, slot 1.
-            Press(game, Keys.Escape, Keys.Down, Keys.Enter, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter);
+            game.PressEach(120, Keys.Escape, Keys.Down, Keys.Enter, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter);
             ship = game.Get<DrillshipStateInfo>("drillshipStateInfo");
             Assert.Equal(new[] { 50, 1 }, new[] { ship.Money, ship.MineralAmount("Copper") });
             Assert.Equal(tiles, map.PrepareSaveData().Select(t => t.Name).ToArray());
@@ -69,22 +57,22 @@ namespace TunnelLords.Tests
 
             byte[] bytes = File.ReadAllBytes(file);
             File.WriteAllBytes(file, bytes[..(bytes.Length / 2)]);
-            Press(game, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter);
+            game.PressEach(120, Keys.Escape, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter);
             var loadScreen = GameFixture.Field<LoadScreen>(game.Get<MainMenuController>("mainMenuController"), "loadScreen");
             Assert.True(loadScreen.WarningScreenActive);
-            Press(game, Keys.Enter);
+            game.PressEach(120, Keys.Enter);
             Assert.True(map.IsMapLoaded);
 
             // Load Game (still highlighted) again; X asks, Delete removes the file and blanks the
             // slot, then X on the blank slot opens no box.
             var menu = GameFixture.Field<SaveGameMenu>(loadScreen, "menu");
             var deleteBox = GameFixture.Field<Screen>(loadScreen, "pcDeleteMessageBox");
-            Press(game, Keys.Enter, Keys.X);
+            game.PressEach(120, Keys.Enter, Keys.X);
             Assert.False(deleteBox.IsHidden);
-            Press(game, Keys.Enter);
+            game.PressEach(120, Keys.Enter);
             Assert.False(File.Exists(file));
             Assert.False(menu.GetHighlightedItem.IsActive);
-            Press(game, Keys.X);
+            game.PressEach(120, Keys.X);
             Assert.True(deleteBox.IsHidden);
         }
     }
@@ -102,8 +90,8 @@ namespace TunnelLords.Tests
         public void OptionsSavedSettingsAreReadAtTheNextStart()
         {
             // Options, Music, Save Settings And Return.
-            SaveJobsTests.Press(game, Keys.Enter, Keys.Down, Keys.Down, Keys.Down, Keys.Enter, Keys.Down, Keys.Down, Keys.Enter);
-            SaveJobsTests.Press(game, Enumerable.Repeat(Keys.Down, 6).Append(Keys.Enter).ToArray());
+            game.PressEach(120, Keys.Enter, Keys.Down, Keys.Down, Keys.Down, Keys.Enter, Keys.Down, Keys.Down, Keys.Enter);
+            game.PressEach(120, Enumerable.Repeat(Keys.Down, 6).Append(Keys.Enter).ToArray());
 
             // What the game's constructor reads.
             Assert.True(game.Get<SettingsManager>("settingsManager").DeserializeSettings().MusicData.Muted);

@@ -33,9 +33,9 @@ namespace TunnelLords.Tests
                 // A screen left open closes first; then the title menu has Resume Game above.
                 if (!onMap)
                 {
-                    press(Keys.Escape);
+                    game.PressEach(60, Keys.Escape);
                 }
-                press(Keys.Escape, Keys.Down);
+                game.PressEach(60, Keys.Escape, Keys.Down);
             }
             game.Press(Keys.Enter);
             game.Frames(60);
@@ -65,18 +65,6 @@ namespace TunnelLords.Tests
             }
             keys.Clear();
             game.Frames(60);
-        }
-
-        /// <summary>
-        /// Presses the keys one after another, with time for a screen to open or close after each.
-        /// </summary>
-        private void press(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                game.Press(key);
-                game.Frames(60);
-            }
         }
 
         [Fact]
@@ -109,13 +97,13 @@ namespace TunnelLords.Tests
             ship.AddMineral("Iron");
             ship.AddMineral("Copper");
 
-            press(Keys.I, Keys.Z);
+            game.PressEach(60, Keys.I, Keys.Z);
             Assert.Equal(1, ship.MineralAmount("Iron"));
-            press(Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl);
             Assert.Equal(0, ship.MineralAmount("Iron"));
             Assert.Equal(1, ship.MineralAmount("Copper"));
             Assert.False(onMap);
-            press(Keys.Escape);
+            game.PressEach(60, Keys.Escape);
             Assert.True(onMap);
         }
 
@@ -128,10 +116,10 @@ namespace TunnelLords.Tests
             driveTo(8);
 
             // Iron is worth $30; a new game has $250.
-            press(Keys.LeftControl, Keys.Z);
+            game.PressEach(60, Keys.LeftControl, Keys.Z);
             Assert.Equal(280, ship.Money);
             Assert.Equal(2, ship.MineralAmount("Iron"));
-            press(Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl);
             Assert.Equal(340, ship.Money);
             Assert.Equal(0, ship.CargoAmount);
         }
@@ -143,10 +131,10 @@ namespace TunnelLords.Tests
             driveTo(20);
 
             // Fuel is $3 a litre; half of the 150 litre tank is 35 litres more.
-            press(Keys.LeftControl, Keys.Down, Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl, Keys.Down, Keys.LeftControl);
             Assert.Equal(75, ship.CurrentFuel);
             Assert.Equal(250 - 104, ship.Money);
-            press(Keys.LeftControl, Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl, Keys.LeftControl);
             Assert.Equal(75 + 146 / 3 + 1, ship.CurrentFuel);
             Assert.Equal(0, ship.Money);
         }
@@ -158,7 +146,7 @@ namespace TunnelLords.Tests
             driveTo(23);
 
             // Repairs are $9 a hull point.
-            press(Keys.LeftControl, Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl, Keys.LeftControl);
             Assert.Equal(100, ship.CurrentHealth);
             Assert.Equal(250 - 180, ship.Money);
         }
@@ -170,7 +158,7 @@ namespace TunnelLords.Tests
             var tasks = game.Get<TaskManager>("taskManager");
             ship.AddMineral("Iron");
             driveTo(12);
-            press(Keys.LeftControl, Keys.LeftControl, Keys.Escape);
+            game.PressEach(60, Keys.LeftControl, Keys.LeftControl, Keys.Escape);
             Assert.Equal(new[] { 250, 1 }, tasks.GetOpenTasks["BuildFactory"].TaskRequirements.Select(r => r.CompletedAmount));
             Assert.Equal(0, ship.Money);
 
@@ -180,7 +168,7 @@ namespace TunnelLords.Tests
                 Tuple.Create(27, 27, "NuclearPlant7"), Tuple.Create(16, 15, "Spaceport7"), Tuple.Create(15, 15, "Spaceport7") })
             {
                 driveTo(step.Item1);
-                press(Keys.LeftControl);
+                game.PressEach(60, Keys.LeftControl);
                 foreach (TaskRequirement requirement in tasks.GetOpenTasks[screens.TaskKey].TaskRequirements)
                 {
                     for (int i = requirement.AmountRemaining; i > 0; i--)
@@ -193,7 +181,7 @@ namespace TunnelLords.Tests
                         ship.AddMineral(requirement.Key);
                     }
                 }
-                press(Keys.LeftControl);
+                game.PressEach(60, Keys.LeftControl);
                 game.Frames(150);
                 Assert.Equal(step.Item3, tileName(step.Item2, town));
             }
@@ -210,13 +198,13 @@ namespace TunnelLords.Tests
             ship.ChangeMoney(10000);
             driveTo(11);
 
-            press(Keys.LeftControl, Keys.LeftControl, Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl, Keys.LeftControl, Keys.LeftControl);
             Assert.Equal(150, ship.MaxHealth);
             Assert.Equal(10250 - 600, ship.Money);
-            press(Keys.Down, Keys.Down, Keys.LeftControl, Keys.Escape);
+            game.PressEach(60, Keys.Down, Keys.Down, Keys.LeftControl, Keys.Escape);
             Assert.Equal(11, ship.MaxCargoAmount);
             rewards.AccomplishReward("BuildLaboratory");
-            press(Keys.LeftControl, Keys.Up, Keys.Up, Keys.LeftControl);
+            game.PressEach(60, Keys.LeftControl, Keys.Up, Keys.Up, Keys.LeftControl);
             Assert.Equal(200, ship.MaxHealth);
         }
     }
