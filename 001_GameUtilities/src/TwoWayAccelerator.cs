@@ -21,10 +21,10 @@ namespace GameUtilities
         {
             // The sign rules hold only here; ChangeAcceleration does not check them.
             if (negativeAcceleration >= 0)
-                throw new ArgumentException("negativeAcceleration", "must be less than zero");
+                throw new ArgumentException("must be less than zero", "negativeAcceleration");
 
             if (positiveAcceleration <= 0)
-                throw new ArgumentException("postiveAcceleration", "must be greater than zero");
+                throw new ArgumentException("must be greater than zero", "positiveAcceleration");
 
             this.positiveAcceleration = positiveAcceleration;
             this.negativeAcceleration = negativeAcceleration;

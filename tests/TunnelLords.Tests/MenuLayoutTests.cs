@@ -8,7 +8,7 @@ namespace TunnelLords.Tests
 {
     public class MenuLayoutTests
     {
-        private class Cell : IMenuItem
+        internal class Cell : IMenuItem
         {
             public Cell(int width, int height)
             {

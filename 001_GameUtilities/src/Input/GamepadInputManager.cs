@@ -57,6 +57,12 @@ namespace GameUtilities.Input
 
         public void ChangeIndex(PlayerIndex index)
         {
+            // A vibration still running on the old controller is stopped here, since Update will
+            // only send a stop to the new one.
+            if (vibrationTimer.WaitTime != 0)
+            {
+                GamePad.SetVibration(this.index, 0f, 0f);
+            }
             this.index = index;
 
             // A zero wait marks the vibration timer as idle, so Update will not send a stop.

@@ -373,7 +373,7 @@ namespace GameUtilities.Input
         /// <returns></returns>
         public bool CheckKeyboardPressed()
         {
-            // True whenever any key is down, not only on the frame it went down.
+            // True only on the frame a key went down, not while it is held.
             return keyInputManager.WasKeyPressed();
         }
 

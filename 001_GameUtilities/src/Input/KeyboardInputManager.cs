@@ -45,8 +45,13 @@ namespace GameUtilities.Input
 
         public bool WasKeyPressed()
         {
-            // Checks keys currently down, with no comparison against the previous frame.
-            return currentKeyboard.GetPressedKeys().Length != 0;
+            // True when any key went down this frame, as the keyed overload tests one key.
+            foreach (Key key in currentKeyboard.GetPressedKeys())
+            {
+                if (lastKeyboard.IsKeyUp(key))
+                    return true;
+            }
+            return false;
         }
 
         public bool WasKeyPressed(Key key)

@@ -185,8 +185,10 @@ namespace GameUtilities.Sound
             base.Update(gameTime);
             UpdateDelayTrack(gameTime);
             // Switches just before the end (above 99.5%) because the first track does not repeat,
-            // and the switch check runs only once per Update.
-            if (songKeyToLoopWhenCurrentComplete != null && percentCompleteWithSong() > 99.5)
+            // and the switch check runs only once per Update; a short track may already have
+            // stopped by then.
+            if (songKeyToLoopWhenCurrentComplete != null
+                && (percentCompleteWithSong() > 99.5 || MediaPlayer.State == MediaState.Stopped))
             {
                 PlayTrack(songKeyToLoopWhenCurrentComplete, true);
                 songKeyToLoopWhenCurrentComplete = null;

@@ -166,10 +166,15 @@ namespace GameUtilities.Sound
 
         /// <summary>
         /// Plays the keys one after another through the queue, with only the last one optionally
-        /// looping. An empty array fails on the last-index access.
+        /// looping. Muted, nothing plays, as in PlaySound. An empty array fails on the last-index
+        /// access.
         /// </summary>
         public void PlaySounds(bool isLastSoundLooped, params string[] keys)
         {
+            if (Muted)
+            {
+                return;
+            }
             if (keys.Length == 1)
             {
                 PlaySound(keys[0], isLastSoundLooped);
@@ -192,7 +197,7 @@ namespace GameUtilities.Sound
         {
             foreach (SoundInfo info in currentSounds)
             {
-                if (info.Key == key)
+                if (soundDictionary.Comparer.Equals(info.Key, key))
                 {
                     return true;
                 }
@@ -208,7 +213,7 @@ namespace GameUtilities.Sound
             }
             foreach (SoundInfo info in currentSounds)
             {
-                if (info.Key == key)
+                if (soundDictionary.Comparer.Equals(info.Key, key))
                 {
                     // Stopping only ends the instance; the entry is removed, and any queued
                     // follow-on started, on the next update.
@@ -225,7 +230,7 @@ namespace GameUtilities.Sound
             }
             foreach (SoundInfo info in currentSounds)
             {
-                if (info.Key == key)
+                if (soundDictionary.Comparer.Equals(info.Key, key))
                 {
                     info.IsFadingOut = true;
                 }
@@ -247,6 +252,7 @@ namespace GameUtilities.Sound
                 currentSounds.Add(queuedInfo);
             }
             currentSounds.Remove(info);
+            info.Instance.Dispose();
         }
 
         private void PlaySoundInstance(SoundInfo info)
@@ -295,7 +301,7 @@ namespace GameUtilities.Sound
         {
             foreach (SoundInfo info in currentSounds)
             {
-                if (info.Key == key)
+                if (soundDictionary.Comparer.Equals(info.Key, key))
                 {
                     return info;
                 }

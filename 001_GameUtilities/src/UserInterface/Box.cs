@@ -105,7 +105,8 @@ namespace GameUtilities.UserInterface
             get
             {
                 return new Rectangle(screenRectangle.X + cornerTopLeft.Width, screenRectangle.Y + cornerTopLeft.Height,
-                    cornerTopRight.Left - cornerTopLeft.Right, cornerBottomLeft.Top - cornerTopLeft.Bottom);
+                    screenRectangle.Width - cornerTopLeft.Width - cornerTopRight.Width,
+                    screenRectangle.Height - cornerTopLeft.Height - cornerBottomLeft.Height);
             }
         }
 

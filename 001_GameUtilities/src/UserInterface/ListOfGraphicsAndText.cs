@@ -53,8 +53,9 @@ namespace GameUtilities.UserInterface
         {
             get
             {
+                // The rows are spaced as Position lays them out, InnerMargin apart.
                 return new Rectangle((int)position.X, (int)position.Y, getScreenWidth,
-                    graphics.Count * font.LineSpacing);
+                    graphics.Count * font.LineSpacing + System.Math.Max(graphics.Count - 1, 0) * innerMargin);
             }
         }
 

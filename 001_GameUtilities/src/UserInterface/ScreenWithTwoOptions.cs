@@ -96,7 +96,8 @@ namespace GameUtilities.UserInterface
                 menu.UpdateInput();
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.Accept))
+            // While the dialog slides in or out its menu takes no input, and neither does it.
+            if (!IsTransitioning && inputLibrary.CheckForCommandPressed(InputCommands.Accept))
             {
                 // Index 0 is the confirm item, since ChangeMenuText adds it first. Any other index
                 // counts as deny.
@@ -110,7 +111,7 @@ namespace GameUtilities.UserInterface
                 }
             }
 
-            if (inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
+            if (!IsTransitioning && inputLibrary.CheckForCommandPressed(InputCommands.Cancel))
             {
                 ActionCancelled = true;
             }

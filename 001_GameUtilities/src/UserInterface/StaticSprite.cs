@@ -30,12 +30,9 @@ namespace GameUtilities.UserInterface
         /// <param name="spriteRect">The position and size of the Sprite on the screen</param>
         public void Initialize(Texture2D spriteSheet, Rectangle spriteRect)
         {
-            // Only the size is copied from spriteRect; the screen position stays at its current
-            // value (0,0 on a new sprite) while the same rectangle becomes the source region.
-            screenRect.Width = spriteRect.Width;
-            screenRect.Height = spriteRect.Height;
+            screenRect = spriteRect;
             this.spriteSheet = spriteSheet;
-            sourceRect = spriteRect;
+            sourceRect = spriteSheet.Bounds;
         }
 
         /// <summary>

@@ -61,12 +61,12 @@ namespace GameUtilities.UserInterface
         public int TableWidth
         {
             get {
-                // Margin is added before the first column and after each one; two columns of 100
-                // and 50 with margin 20 give 20+120+70 = 210.
-                int tableWidth = InnerMarginWidth;
+                // Margin is added between columns only, as GetCellPosition places them; two columns
+                // of 100 and 50 with margin 20 give 100+20+50 = 170.
+                int tableWidth = 0;
                 for (int i = 0; i < columnWidths.Length; i++)
                 {
-                    tableWidth += columnWidths[i] + InnerMarginWidth;
+                    tableWidth += columnWidths[i] + (i > 0 ? InnerMarginWidth : 0);
                 }
                 return tableWidth;
             }
@@ -435,8 +435,8 @@ namespace GameUtilities.UserInterface
 
             for (int column = 0; column < x; column++)
             {
-                // Column origins sum the preceding widths plus one margin each; unlike TableWidth
-                // there is no leading margin, so column 0 starts exactly at Position.
+                // Column origins sum the preceding widths plus one margin each, so column 0 starts
+                // exactly at Position.
                 cellPosition.X += columnWidths[column] + InnerMarginWidth;
             }
 

@@ -72,8 +72,7 @@ namespace GameUtilities.UserInterface.Menus
 
         /// <summary>
         /// The size covers only the items, not the inner margin offset. The height adds
-        /// InnerMargins.Y between items, but Add spaces items by RowMargins. With no items the
-        /// height is -InnerMargins.Y.
+        /// RowMargins between items, as Add spaces them. With no items the height is 0.
         /// </summary>
         public Rectangle ScreenRectangle
         {
@@ -87,9 +86,12 @@ namespace GameUtilities.UserInterface.Menus
                     {
                         width = menuItems[i].ScreenWidth;
                     }
-                    y += menuItems[i].ScreenHeight + (int)InnerMargins.Y;
+                    y += menuItems[i].ScreenHeight + rowMargins;
                 }
-                y -= (int)InnerMargins.Y;
+                if (menuItems.Count > 0)
+                {
+                    y -= rowMargins;
+                }
                 return new Rectangle((int)position.X, (int)position.Y, width, y);
             }
         }
@@ -140,8 +142,7 @@ namespace GameUtilities.UserInterface.Menus
 
         /// <summary>
         /// The first item sits at InnerMargins. Each later item is placed below the previous one by
-        /// its own height plus rowMargins, not by the previous item's height, so items of different
-        /// heights can overlap or leave gaps.
+        /// the previous item's height plus rowMargins.
         /// </summary>
         public void Add(IMenuItem menuItem)
         {
@@ -154,7 +155,7 @@ namespace GameUtilities.UserInterface.Menus
             {
                 Vector2 lastItemPosition =
                     menuRelativePositions[menuRelativePositions.Count - 1];
-                lastItemPosition.Y += menuItem.ScreenHeight + rowMargins;
+                lastItemPosition.Y += menuItems[menuItems.Count - 2].ScreenHeight + rowMargins;
                 menuRelativePositions.Add(lastItemPosition);
             }
         }
@@ -249,8 +250,9 @@ namespace GameUtilities.UserInterface.Menus
         }
 
         /// <summary>
-        /// Up and Down wrap around the ends and do not skip inactive items. Accept is handled here
-        /// before base.UpdateInput, which then plays the select or cancel sound.
+        /// Up and Down wrap around the ends and do not skip inactive items; on an empty menu the
+        /// cursor stays at 0. Accept is handled here before base.UpdateInput, which then plays the
+        /// select or cancel sound.
         /// </summary>
         public override void UpdateInput()
         {
@@ -259,13 +261,13 @@ namespace GameUtilities.UserInterface.Menus
                 currentIndex --;
                 if (currentIndex < 0)
                 {
-                    currentIndex = menuItems.Count - 1;
+                    currentIndex = System.Math.Max(menuItems.Count - 1, 0);
                 }
             }
             if (inputLibrary.CheckForCommandPressed(InputCommands.MoveDown))
             {
                 currentIndex ++;
-                if (currentIndex == menuItems.Count)
+                if (currentIndex >= menuItems.Count)
                 {
                     currentIndex = 0;
                 }
@@ -279,8 +281,7 @@ namespace GameUtilities.UserInterface.Menus
 
         /// <summary>
         /// An inactive item plays the cancel sound and is not selected. The same index can be added
-        /// more than once. When nothing is highlighted, the cancel sound plays even though the
-        /// cursor item was just added as a selection.
+        /// more than once. base.UpdateInput plays the select sound for an active item.
         /// </summary>
         private void addSelection()
         {
@@ -296,7 +297,6 @@ namespace GameUtilities.UserInterface.Menus
             selectedIndices.Add(currentIndex);
             if (highlightedIndices.Count == 0)
             {
-                PlayCancelSound();
                 return;
             }
             for (int i = 0; i < highlightedIndices.Count;

@@ -219,11 +219,12 @@ namespace GameUtilities.UserInterface.Menus
         }
 
         /// <summary>
-        /// Keeps highlightedIndices free of duplicates.
+        /// Keeps highlightedIndices free of duplicates, and of cells outside the grid, such as the
+        /// cursor cell of an empty grid.
         /// </summary>
         private void highlightCurrentPosition()
         {
-            if (highlightedIndices.Contains(currentPoint))
+            if (highlightedIndices.Contains(currentPoint) || !checkSelectionValid())
             {
                 return;
             }
@@ -315,9 +316,9 @@ namespace GameUtilities.UserInterface.Menus
         }
 
         /// <summary>
-        /// Steps to the next column only if that column is long enough to have the current row;
-        /// otherwise it wraps to column 0. Example: at (1, 3) with column 2 having 2 rows, the
-        /// cursor goes to (0, 3).
+        /// Steps to the next column, wrapping from the last one to column 0. A column too short for
+        /// the current row counts as inactive, so the search goes on to the right, as moveLeft's
+        /// does to the left.
         /// </summary>
         private void moveRight()
         {
@@ -325,8 +326,7 @@ namespace GameUtilities.UserInterface.Menus
             {
                 return;
             }
-            if (currentPoint.X < menu2DItems.Length - 1
-                && currentPoint.Y < menu2DItems[currentPoint.X + 1].Count)
+            if (currentPoint.X < menu2DItems.Length - 1)
             {
                 currentPoint.X ++;
             }

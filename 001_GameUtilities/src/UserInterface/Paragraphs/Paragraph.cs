@@ -37,7 +37,7 @@ namespace GameUtilities.UserInterface.Paragraphs
         /// <summary>
         /// Reads the last phrase, so it must not be called while the paragraph is empty.
         /// </summary>
-        public float MaxHeightOfCurrentParagraph => this.linePixelHeight * this.phrases[this.phrases.Count - 1].Row;
+        public float MaxHeightOfCurrentParagraph => this.linePixelHeight * (this.phrases[this.phrases.Count - 1].Row + 1);
 
         /// <summary>
         /// An empty paragraph counts as fully displayed.
@@ -184,15 +184,15 @@ namespace GameUtilities.UserInterface.Paragraphs
         private bool isLastLineBeingUpdated() => this.phrases[this.phraseIndex].Row >= this.displayedTextBaseLine + this.maxDisplayedLinesOnScreen - 1;
 
         /// <summary>
-        /// Starts scanning at an index equal to the base row. This relies on each row holding at
-        /// least one phrase, so there are never fewer phrases before a row than its row number.
+        /// The first phrase on the page: rows left empty by line breaks hold no phrase, so the page
+        /// may start at a later row than its base row.
         /// </summary>
         private int findDrawStartIndex()
         {
-            int startIndex = this.displayedTextBaseLine;
+            int startIndex = 0;
             for (; startIndex < this.phrases.Count; ++startIndex)
             {
-                if (this.phrases[startIndex].Row == this.displayedTextBaseLine)
+                if (this.phrases[startIndex].Row >= this.displayedTextBaseLine)
                     break;
             }
             return startIndex;

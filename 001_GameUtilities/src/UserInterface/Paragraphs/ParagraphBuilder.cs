@@ -154,9 +154,8 @@ namespace GameUtilities.UserInterface.Paragraphs
 
         private string findNextTextBreak(string text, float currentXPosition)
         {
-            // Measures with the regular font whatever style is active, so bold or italic runs may
-            // come out wider than allowed.
-            if ((double)this.font.MeasureString(text).X + (double)currentXPosition <= (double)this.screenPixelWidth)
+            // Measures with the font of the active style, the one the phrase is drawn with.
+            if ((double)this.chooseFont().MeasureString(text).X + (double)currentXPosition <= (double)this.screenPixelWidth)
                 return text;
             for (int i = text.Length - 1; i > 0; --i)
             {
@@ -166,7 +165,7 @@ namespace GameUtilities.UserInterface.Paragraphs
                 if (i == text.Length)
                     return null;
                 string insertedText = text.Remove(i);
-                if ((double)this.font.MeasureString(insertedText).X + (double)currentXPosition <= (double)this.screenPixelWidth)
+                if ((double)this.chooseFont().MeasureString(insertedText).X + (double)currentXPosition <= (double)this.screenPixelWidth)
                     return insertedText;
             }
             return null;
@@ -185,7 +184,7 @@ namespace GameUtilities.UserInterface.Paragraphs
         {
             for (int length = text.Length; length > 0; --length)
             {
-                if ((double)this.font.MeasureString(text.Remove(length)).X <= (double)this.screenPixelWidth)
+                if ((double)this.chooseFont().MeasureString(text.Remove(length)).X <= (double)this.screenPixelWidth)
                     return text.Remove(length);
             }
             throw new Exception("A single character is too large for the dialog box.");
