@@ -103,6 +103,10 @@ namespace TunnelLords
                 0, 1);
             // Rebuilt on every resize so its projection matches the new back buffer size in client
             // pixels.
+            if (alphaTestEffect != null)
+            {
+                alphaTestEffect.Dispose();
+            }
             alphaTestEffect = new AlphaTestEffect(graphicsDeviceManager.GraphicsDevice);
             alphaTestEffect.Projection = projection;
             // The view carries the map scale, matching the transform passed to the stencilled

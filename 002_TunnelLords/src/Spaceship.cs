@@ -143,12 +143,11 @@ namespace TunnelLords
                     height += accelerator.CurrentSpeed;
                     // Climbing lowers the offset, so the offset becomes more negative.
                     pixelOffsetFromTile.Y -= (float)accelerator.CurrentSpeed;
-                    // Only offsets above 100 wrap here; as the offset falls it never goes over
-                    // 100, so CurrentLocation keeps its value while the rocket rises.
-                    if(pixelOffsetFromTile.Y > 100)
+                    // Each full tile climbed moves CurrentLocation up one row.
+                    if(pixelOffsetFromTile.Y < -100)
                     {
                         currentLocation.Y -= 1;
-                        pixelOffsetFromTile.Y -= 100;
+                        pixelOffsetFromTile.Y += 100;
                     }
                     break;
             }

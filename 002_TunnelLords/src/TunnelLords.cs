@@ -31,7 +31,7 @@ namespace TunnelLords
 
         private bool resizeClientAreaOnly = false;
         private readonly GraphicsDeviceManager graphics;
-        private readonly string version = "1.4.4 Demo";
+        private readonly string version = "1.4.4";
         private readonly string gameWindowsWorkingDirectory;        
         
         private Xbox360Manager xbox360Manager;
@@ -70,7 +70,7 @@ namespace TunnelLords
             graphics = new GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";
 
-            // Demo-only builds add a second " Demo" to the version text.
+            // Demo-only builds add " Demo" to the version text.
             if (buildPlatform.AlwaysDemoMode())
             {
                 version += " Demo";

@@ -589,8 +589,9 @@ namespace TunnelLords.Drillship
             {
                 AvailableUpgradeTier = availableUpgradeTier,
                 CargoHoldName = cargoHoldName,
-                CurrentFuel = (int)currentFuel,
-                CurrentHealth = (int)currentHealth,
+                // Rounded up, so a ship left with less than one unit is still alive when loaded.
+                CurrentFuel = (int)Math.Ceiling(currentFuel),
+                CurrentHealth = (int)Math.Ceiling(currentHealth),
                 FuelTankName = fuelTankName,
                 FuelPurhcaseMultiplier = fuelPurchaseMultiplier,
                 HullName = hullName,

@@ -40,15 +40,13 @@ namespace TunnelLords.Map
 
         public Vector2 PositionOfTileOnScreen(Point point)
         {
-            // Subtracting MapOffset moves a map smaller than the screen off-centre by the centring
-            // margin.
-            return new Vector2(point.X * tileWidth, point.Y * tileHeight) - this.TopLeftPositionInPixels - this.MapOffset;
+            // Adding MapOffset centres a map smaller than the screen.
+            return new Vector2(point.X * tileWidth, point.Y * tileHeight) - this.TopLeftPositionInPixels + this.MapOffset;
         }
 
         public int MapPixelHeight
         {
-            // Returns the maximum camera X, not the map's pixel height.
-            get { return maxCameraX; }
+            get { return mapHeightInTiles * tileHeight; }
         }
 
         public int WidthInTiles

@@ -129,9 +129,8 @@ namespace TunnelLords.Map
                         return localArea.East;
                     break;
                 case Directions.West:
-                    // West uses the same east threshold, not zero, so it matches any offset up to
-                    // tileWidth minus drillshipWidth.
-                    if (pixelOffset.X <= tileWidth - drillshipWidth)
+                    // The mirror of east: the ship touches the west side at offset 0.
+                    if (pixelOffset.X <= 0)
                         return localArea.West;
                     break;
                 case Directions.South:
@@ -139,9 +138,8 @@ namespace TunnelLords.Map
                         return localArea.South;
                     break;
                 case Directions.North:
-                    // North triggers at up to drillshipHeight pixels from the top, which is not
-                    // the mirror of the south test.
-                    if (pixelOffset.Y <= drillshipHeight)
+                    // The mirror of south: the ship touches the top side at offset 0.
+                    if (pixelOffset.Y <= 0)
                         return localArea.North;
                     break;
             }

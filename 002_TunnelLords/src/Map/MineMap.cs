@@ -182,9 +182,9 @@ namespace TunnelLords.Map
                 hudManager.IsCommunicationActive = false;
             }
 
-            // The second assignment always replaces the value set above.
+            // A dead ship stays out of communication even with a bulletin queued.
             bulletinManager.Update(this.moveManager.Location.Y);
-            hudManager.IsCommunicationActive = bulletinManager.IsBulletinQueued;
+            hudManager.IsCommunicationActive = bulletinManager.IsBulletinQueued && !drillshipState.IsDead;
         }
 
         public void UpdateHud(GameTime gameTime)
@@ -245,8 +245,9 @@ namespace TunnelLords.Map
             }
             this.checkForDemoScreen();
 
-            // Fires on every frame while the ship stays at or past the last row.
-            if (moveManager.Location.Y >= this.MapHeightInTiles)
+            // Fires on every frame while the ship stays on the deepest row it can reach, the one
+            // above the map's solid bottom edge.
+            if (moveManager.Location.Y >= this.MapHeightInTiles - 2)
             {
                 GameEventOccurred(new MaxDepthReachedEvent());
             }

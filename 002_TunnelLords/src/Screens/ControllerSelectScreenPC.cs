@@ -42,7 +42,7 @@ namespace TunnelLords.Screens
 
 			// Height runs from the title top to the table bottom plus 30, covering the 20 top
 			// margin and some bottom padding.
-			screenBox.Resize(stringTable.ScreenRect.Width, stringTable.ScreenRect.Bottom - titleText.ScreenRect.Top + 30,
+			screenBox.Resize(stringTable.ScreenRect.Width + 40, stringTable.ScreenRect.Bottom - titleText.ScreenRect.Top + 30,
 				ResizeType.OuterSize);
 		}
 

@@ -74,9 +74,8 @@ namespace TunnelLords.Screens
             int percentSelected = getFuelCost( PercentSelected() );
             int amountPurchased = CalculatePurchasedAmount( percentSelected, fuelMultiplier() );
 
-            // The +1 is added even when nothing is bought, so a zero cost still calls ChangeFuel
-            // with 1.
-            DrillshipInfo.ChangeFuel( amountPurchased + 1 );
+            // The +1 makes sure a paid fill reaches the chosen level; nothing is given for free.
+            DrillshipInfo.ChangeFuel( percentSelected > 0 ? amountPurchased + 1 : 0 );
             DrillshipInfo.ChangeMoney( percentSelected * -1 );
 
             // The menu is rebuilt so the listed prices reflect the new fuel and money totals.

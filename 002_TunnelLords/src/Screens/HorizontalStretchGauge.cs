@@ -138,6 +138,8 @@ namespace TunnelLords.Screens
                 gaugeBackground.Color = intervals[i];
                 gaugeBackground.Draw( batch );
             }
+            // The background is the whole gauge again, as ScreenRect and Position report it.
+            gaugeBackground.ScreenRect = gaugeForeground.ScreenRect;
 
             gaugeForeground.Draw( batch );
 

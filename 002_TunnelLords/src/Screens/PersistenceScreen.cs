@@ -244,7 +244,12 @@ namespace TunnelLords.Screens
 
 
 
-            // Any earlier container is dropped, and the Xbox path gets a new one from the builder.
+            // Any earlier container is closed and dropped, and the Xbox path gets a new one from the
+            // builder.
+            if (this.container != null && !container.IsDisposed)
+            {
+                container.Dispose();
+            }
             this.container = null;
 
             // PC saves are listed at once. Xbox saves wait for device selection, which

@@ -41,9 +41,9 @@ namespace TunnelLords.Screens {
             int cost = getRepairCost(PercentSelected());
             int amountPurchased = CalculatePurchasedAmount(cost, repairMultiplier());
 
-            // The extra point makes sure the repair reaches the last percent step that is
-            // available.
-            DrillshipInfo.ChangeHealth(amountPurchased + 1); // Add 1 to ensure that we enter the final percent that's accessible.
+            // The extra point makes sure a paid repair reaches the last percent step that is
+            // available; nothing is given for free.
+            DrillshipInfo.ChangeHealth(cost > 0 ? amountPurchased + 1 : 0); // Add 1 to ensure that we enter the final percent that's accessible.
             // Money is charged even when amountPurchased is zero, and the Error sound then plays.
             DrillshipInfo.ChangeMoney(cost * -1);
             // The menu is rebuilt because the prices depend on the health that remains.

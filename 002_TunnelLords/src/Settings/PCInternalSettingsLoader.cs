@@ -40,7 +40,10 @@ namespace TunnelLords.Settings
 
 				foreach (var dicPair in serializedDic)
 				{
-					achievementsDic.Add((GameAchievement) Enum.Parse(typeof (GameAchievement), dicPair.Key, true), dicPair.Value);
+					// A name no longer in the enum is skipped; the others are kept.
+					GameAchievement achievement;
+					if (Enum.TryParse(dicPair.Key, true, out achievement))
+						achievementsDic.Add(achievement, dicPair.Value);
 				}
 
 				return achievementsDic;

@@ -178,6 +178,7 @@ namespace TunnelLords.Drillship.Movement
 
         private void completeDrillingEast(MovementData moveData)
         {
+            this.isCompleteDrilling = true;
             this.drillingMagma = false;
 
             // Holding East into another drillable tile chains straight into the next drill without
@@ -201,6 +202,7 @@ namespace TunnelLords.Drillship.Movement
 
         private void completeDrillingWest(MovementData moveData)
         {
+            this.isCompleteDrilling = true;
             this.drillingMagma = false;
 
             if(moveData.InputDirection == Directions.West && drillChecker.CheckDrillWest(moveData))
@@ -221,6 +223,7 @@ namespace TunnelLords.Drillship.Movement
 
         private void completeDrillingSouth(int pixelOffsetFromTileX, MovementData moveData)
         {
+            this.isCompleteDrilling = true;
             this.drillingMagma = false;
 
             // Holding South chains another drill; this also reruns the trial-depth check, so

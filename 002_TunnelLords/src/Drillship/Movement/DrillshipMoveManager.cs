@@ -166,7 +166,8 @@ namespace TunnelLords.Drillship.Movement
 
         private void setDeadState()
         {
-            if(this.IsDrilling)
+            // IsDrilling reads false once dead, so the state itself is checked.
+            if(moveData.DrillshipState.IsDrilling())
             {            
                 this.vertAcceleration.ResetSpeed();
                 this.horizAcceleration.ResetSpeed();
