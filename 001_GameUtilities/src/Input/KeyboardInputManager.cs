@@ -45,10 +45,10 @@ namespace GameUtilities.Input
 
         public bool WasKeyPressed()
         {
-            // True when any key went down this frame, as the keyed overload tests one key.
+            // True when any key went down this frame, as the keyed overload tells for one key.
             foreach (Key key in currentKeyboard.GetPressedKeys())
             {
-                if (lastKeyboard.IsKeyUp(key))
+                if (WasKeyPressed(key))
                     return true;
             }
             return false;

@@ -182,9 +182,12 @@ namespace TunnelLords.Map
                 hudManager.IsCommunicationActive = false;
             }
 
-            // A dead ship stays out of communication even with a bulletin queued.
             bulletinManager.Update(this.moveManager.Location.Y);
-            hudManager.IsCommunicationActive = bulletinManager.IsBulletinQueued && !drillshipState.IsDead;
+            // A dead ship stays out of communication even with a bulletin queued.
+            if (!drillshipState.IsDead)
+            {
+                hudManager.IsCommunicationActive = bulletinManager.IsBulletinQueued;
+            }
         }
 
         public void UpdateHud(GameTime gameTime)
