@@ -19,6 +19,6 @@ if [ "${1:-test}" = test ] || [ -z "${DISPLAY:-}" ]; then
 fi
 case "${1:-test}" in
     test) dotnet test TunnelLords.slnx ;;
-    start) dotnet run --project 002_TunnelLords/TunnelLords.csproj ;;
+    start) dotnet run --project TunnelLords/TunnelLords.csproj ;;
     *) echo "usage: $0 test|start" >&2; exit 2 ;;
 esac
