@@ -59,7 +59,7 @@ namespace TunnelLordsData
                 PrimaryControlInput = GameUtilities.Input.InputDevice.Keyboard
             };
 
-            SettingsData data = new SettingsData()
+            return new SettingsData()
             {
                 AchievementsData = null,
                 Bulletins = true,
@@ -68,8 +68,6 @@ namespace TunnelLordsData
                 SoundData = soundData,
                 ResolutionData = resData
             };
-
-            return data;
         }
     }
 
