@@ -7,8 +7,6 @@ namespace GameUtilities
     {
         public byte[] Compress(byte[] uncompressedData)
         {
-            byte[] result;
-
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 // The gzip stream must be disposed before ToArray, or the trailer and the final
@@ -21,16 +19,12 @@ namespace GameUtilities
 
                 // MemoryStream.ToArray still works after the inner gzip stream has closed the
                 // memory stream.
-                result = memoryStream.ToArray();
+                return memoryStream.ToArray();
             }
-
-            return result;
         }
 
         public byte[] Decompress(byte[] compressedData)
         {
-            byte[] result;
-
             using (GZipStream gZipStream = new GZipStream(
                 new MemoryStream(compressedData), CompressionMode.Decompress))
             {
@@ -46,7 +40,7 @@ namespace GameUtilities
                     // mid-stream does not.
                     do
                     {
-                        bytesRead = gZipStream.Read(buffer, 0, 4096);
+                        bytesRead = gZipStream.Read(buffer, 0, buffer.Length);
 
                         if (bytesRead > 0)
                         {
@@ -55,11 +49,9 @@ namespace GameUtilities
                     }
                     while (bytesRead > 0);
 
-                    result = destinationStream.ToArray();
+                    return destinationStream.ToArray();
                 }
             }
-
-            return result;
         }
     }
 }

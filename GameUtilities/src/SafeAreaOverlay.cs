@@ -45,7 +45,7 @@ namespace GameUtilities
                 safeArea.X - vp.X,
                 vp.Height);
 
-            Rectangle stop = new Rectangle(
+            Rectangle rightBand = new Rectangle(
                 safeArea.Right,
                 vp.Y,
                 right - safeArea.Right,
@@ -57,7 +57,7 @@ namespace GameUtilities
                 safeArea.Width,
                 safeArea.Top - vp.Y);
 
-            Rectangle bottomSaf = new Rectangle(
+            Rectangle bottomBand = new Rectangle(
                 safeArea.Left,
                 safeArea.Bottom,
                 safeArea.Width,
@@ -68,9 +68,9 @@ namespace GameUtilities
 
             spriteBatch.Begin();
             spriteBatch.Draw(dummyTexture, left, rectColor);
-            spriteBatch.Draw(dummyTexture, stop, rectColor);
+            spriteBatch.Draw(dummyTexture, rightBand, rectColor);
             spriteBatch.Draw(dummyTexture, top, rectColor);
-            spriteBatch.Draw(dummyTexture, bottomSaf, rectColor);
+            spriteBatch.Draw(dummyTexture, bottomBand, rectColor);
             spriteBatch.End();
         }
 

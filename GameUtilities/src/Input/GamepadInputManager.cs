@@ -188,30 +188,30 @@ namespace GameUtilities.Input
 
         private bool ThumbstickDirectionReleased(Buttons button)
         {
-            var buttonPressed = (!ThumbstickDirectionDown(button, currentLeftThumbstick)
+            var buttonReleased = (!ThumbstickDirectionDown(button, currentLeftThumbstick)
                 && ThumbstickDirectionDown(button, lastLeftThumbstick));
 
-            if (!buttonPressed)
+            if (!buttonReleased)
             {
-                buttonPressed = (!ThumbstickDirectionDown(button, currentRightThumbstick) 
+                buttonReleased = (!ThumbstickDirectionDown(button, currentRightThumbstick) 
                     && ThumbstickDirectionDown(button, lastRightThumbstick));
             }
 
-            return buttonPressed;
+            return buttonReleased;
         }
 
         private bool ThumbstickDirectionHeld(Buttons button)
         {
-            var buttonPressed = (ThumbstickDirectionDown(button, currentLeftThumbstick) 
+            var buttonHeld = (ThumbstickDirectionDown(button, currentLeftThumbstick) 
                 && ThumbstickDirectionDown(button, lastLeftThumbstick));
 
-            if (!buttonPressed)
+            if (!buttonHeld)
             {
-                buttonPressed = (ThumbstickDirectionDown(button, currentRightThumbstick) 
+                buttonHeld = (ThumbstickDirectionDown(button, currentRightThumbstick) 
                     && ThumbstickDirectionDown(button, lastRightThumbstick));
             }
 
-            return buttonPressed;
+            return buttonHeld;
         }
 
         private bool ThumbstickDirectionDown(Buttons button, ThumbstickState thumbStickState)

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Key = Microsoft.Xna.Framework.Input.Keys;
 
 namespace GameUtilities.Input
 {
@@ -46,7 +45,7 @@ namespace GameUtilities.Input
         public bool WasKeyPressed()
         {
             // True when any key went down this frame, as the keyed overload tells for one key.
-            foreach (Key key in currentKeyboard.GetPressedKeys())
+            foreach (Keys key in currentKeyboard.GetPressedKeys())
             {
                 if (WasKeyPressed(key))
                     return true;
@@ -54,18 +53,18 @@ namespace GameUtilities.Input
             return false;
         }
 
-        public bool WasKeyPressed(Key key)
+        public bool WasKeyPressed(Keys key)
         {
             return currentKeyboard.IsKeyDown(key)
                 && lastKeyboard.IsKeyUp(key);
         }
 
-        public bool WasKeyReleased(Key key)
+        public bool WasKeyReleased(Keys key)
         {
             return currentKeyboard.IsKeyUp(key) && lastKeyboard.IsKeyDown(key);
         }
 
-        public bool IsKeyHeld(Key key)
+        public bool IsKeyHeld(Keys key)
         {
             return currentKeyboard.IsKeyDown(key) && lastKeyboard.IsKeyDown(key);
         }

@@ -9,7 +9,7 @@ namespace GameUtilities.Sound
     {
         private SoundEffectInstance instance;
         private string key;
-        private bool isFading;
+        private bool isFadingOut;
 
         public SoundInfo(string key, SoundEffectInstance instance)
         {
@@ -44,8 +44,8 @@ namespace GameUtilities.Sound
 
         public bool IsFadingOut
         {
-            get { return isFading; }
-            set { isFading = value; }
+            get { return isFadingOut; }
+            set { isFadingOut = value; }
         }
 
         public bool IsFadingIn { get; set; }

@@ -139,8 +139,7 @@ namespace GameUtilities.Sound
                 AttemptExtendSound(key);
                 return;
             }
-            SoundInfo info = CreateSoundInfo(key, isLooped, fadesIn);
-            PlaySoundInstance(info);
+            PlaySoundInstance(CreateSoundInfo(key, isLooped, fadesIn));
         }
 
         private void AttemptExtendSound(string key)

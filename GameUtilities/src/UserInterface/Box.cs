@@ -51,7 +51,7 @@ namespace GameUtilities.UserInterface
         {
             get
             {
-                return new Vector2((float)screenRectangle.X, (float)screenRectangle.Y);
+                return new Vector2(screenRectangle.X, screenRectangle.Y);
             }
             set
             {

@@ -22,9 +22,9 @@ namespace GameUtilities.UserInterface
             set
             {
                 layerDepth = value;
-                foreach (StringWithGraphic sprite in graphics)
+                foreach (StringWithGraphic row in graphics)
                 {
-                    sprite.LayerDepth = value;
+                    row.LayerDepth = value;
                 }
             }
         }
@@ -40,11 +40,11 @@ namespace GameUtilities.UserInterface
                 position = value;
                 // For example, Y 100 with line spacing 20 and margin 5 puts the rows at 100, 125
                 // and 150.
-                Vector2 temp = position;
+                Vector2 rowPosition = position;
                 for (int i = 0; i < graphics.Count; i++)
                 {
-                    graphics[i].Position = temp;
-                    temp.Y += font.LineSpacing + innerMargin;
+                    graphics[i].Position = rowPosition;
+                    rowPosition.Y += font.LineSpacing + innerMargin;
                 }
             }
         }
@@ -72,12 +72,12 @@ namespace GameUtilities.UserInterface
 
         public void AddGraphic(Texture2D sprite, string text)
         {
-            StringWithGraphic gs = new StringWithGraphic();
-            gs.Font = font;
-            gs.Graphic = sprite;
-            gs.PostGraphicString = text;
-            gs.LayerDepth = layerDepth;
-            graphics.Add(gs);
+            StringWithGraphic row = new StringWithGraphic();
+            row.Font = font;
+            row.Graphic = sprite;
+            row.PostGraphicString = text;
+            row.LayerDepth = layerDepth;
+            graphics.Add(row);
             // Reassigning Position places the new row below the others.
             Position = position;
         }

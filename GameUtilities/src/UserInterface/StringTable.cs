@@ -491,20 +491,20 @@ namespace GameUtilities.UserInterface
 
                 if (currentString != null)
                 {
-                    Vector2 measureString = chooseFont(column, row).MeasureString(currentString);
+                    Vector2 textSize = chooseFont(column, row).MeasureString(currentString);
 
-                    if (measureString.X > columnWidth)
-                        columnWidth = (int)measureString.X; 
+                    if (textSize.X > columnWidth)
+                        columnWidth = (int)textSize.X; 
                 }
             }
 
             return columnWidth;
         }
 
-        private SpriteFont chooseFont(int x, int y)
+        private SpriteFont chooseFont(int column, int row)
         {
-            // x is column and y is row here, matching the header rule in Draw.
-            if (x == 0 || y == 0)
+            // Matches the header rule in Draw.
+            if (column == 0 || row == 0)
                 return HeaderFont;
 
             return DataFont;

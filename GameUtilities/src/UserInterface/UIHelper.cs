@@ -225,7 +225,7 @@ namespace GameUtilities.UserInterface
                 // Progress runs over the pixel array in row order, so the blend moves down the
                 // texture by rows, not across a single row; the last pixel stops just short of
                 // endColor.
-                currentPercentage = (float)i / (float)colors.Length;
+                currentPercentage = (float)i / colors.Length;
 
                 // Channel differences may be negative; the casts truncate each blended value
                 // toward zero.

@@ -125,8 +125,7 @@ namespace GameUtilities.UserInterface
             for (int i = 0; i < rows.Length; i++)
             {
                 // Body lines share the title's depth so they draw above the border.
-                StaticText text = new StaticText(bodyFont) { LayerDepth = title.LayerDepth, Text = rows[i] };
-                body.Add(text);
+                body.Add(new StaticText(bodyFont) { LayerDepth = title.LayerDepth, Text = rows[i] });
             }
 
             PlaceTitleAndBody();

@@ -17,7 +17,7 @@ namespace GameUtilities.UserInterface.Gauges
         /// <summary>
         /// Defaults to a full turn (2π), so 0% to 100% sweeps the needle once around the dial.
         /// </summary>
-        private float maxRadian = 6.2831855f;
+        private float maxRadian = MathHelper.TwoPi;
         private Vector2 needleGaugeOffset;
 
         /// <summary>

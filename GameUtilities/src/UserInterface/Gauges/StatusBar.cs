@@ -69,8 +69,7 @@ namespace GameUtilities.UserInterface.Gauges
             borderRightSprite = content.Load<Texture2D>("UserInterface/RBarEndSmall");
             borderMiddleSprite = content.Load<Texture2D>("UserInterface/BarBorder");
             whitePixel = new Texture2D(graphicsDevice, 1, 1);
-            var colors = new[] { Color.White };
-            whitePixel.SetData(colors);
+            whitePixel.SetData(new[] { Color.White });
 
             // The inner area is 6 pixels narrower than the whole bar (3 per side, matching the X+3
             // in Position) and 2 pixels shorter than the caps (Y+1).

@@ -79,20 +79,20 @@ namespace GameUtilities.UserInterface.Menus
             get
             {
                 int width = 0;
-                int y = 0;
+                int height = 0;
                 for (int i = 0; i < menuItems.Count; i ++)
                 {
                     if (menuItems[i].ScreenWidth > width)
                     {
                         width = menuItems[i].ScreenWidth;
                     }
-                    y += menuItems[i].ScreenHeight + rowMargins;
+                    height += menuItems[i].ScreenHeight + rowMargins;
                 }
                 if (menuItems.Count > 0)
                 {
-                    y -= rowMargins;
+                    height -= rowMargins;
                 }
-                return new Rectangle((int)position.X, (int)position.Y, width, y);
+                return new Rectangle((int)position.X, (int)position.Y, width, height);
             }
         }
 
@@ -335,18 +335,17 @@ namespace GameUtilities.UserInterface.Menus
             }
             currentSelectorRelativePosition =
                 new Vector2(-3 - selector.ScreenRect.Width,
-                (int)((menuItems[currentIndex].ScreenHeight / 2) -
-                (selector.ScreenRect.Height / 2)));
+                (menuItems[currentIndex].ScreenHeight / 2) -
+                (selector.ScreenRect.Height / 2));
             notHighlightedSelectorRelativePositions.Clear();
             if (highlightedIndices != null && highlightedIndices.Count > 0)
             {
                 for (int i = 0; i < highlightedIndices.Count; i ++)
                 {
-                    int highlightedIndex = highlightedIndices[i];
                     notHighlightedSelectorRelativePositions.Add(
                         new Vector2(-3 - selector.ScreenRect.Width,
-                            (int)((menuItems[highlightedIndex].ScreenHeight / 2) -
-                        (selector.ScreenRect.Height / 2))));
+                            (menuItems[highlightedIndices[i]].ScreenHeight / 2) -
+                        (selector.ScreenRect.Height / 2)));
                 }
             }
         }
@@ -378,8 +377,7 @@ namespace GameUtilities.UserInterface.Menus
                 for (int i = 0; i < notHighlightedSelectorRelativePositions.Count;
                     i ++)
                 {
-                    int index = highlightedIndices[i];
-                    selector.Position = position + menuRelativePositions[index]
+                    selector.Position = position + menuRelativePositions[highlightedIndices[i]]
                         + notHighlightedSelectorRelativePositions[i];
                     selector.Draw(batch);
                 }

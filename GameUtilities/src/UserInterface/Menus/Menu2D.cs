@@ -97,7 +97,7 @@ namespace GameUtilities.UserInterface.Menus
             if (!IsTransitioning)
             {
                 updateInput();
-                if (!isMultipleSelected)
+                if (!isMultipleHighlighted)
                 {
                     highlightedIndices.Clear();
                     highlightCurrentPosition();
@@ -174,7 +174,7 @@ namespace GameUtilities.UserInterface.Menus
         /// True only when two or more cells are highlighted, which happens after HighlightAll on a
         /// grid with more than one item.
         /// </summary>
-        private bool isMultipleSelected
+        private bool isMultipleHighlighted
         {
             get
             {
@@ -188,7 +188,7 @@ namespace GameUtilities.UserInterface.Menus
 
         private void updateInput()
         {
-            if (!isMultipleSelected)
+            if (!isMultipleHighlighted)
             {
                 updateChangingHighlight();
             }

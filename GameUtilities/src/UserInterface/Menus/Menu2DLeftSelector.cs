@@ -39,8 +39,7 @@ namespace GameUtilities.UserInterface.Menus
             {
                 for (int i = 0; i < highlightedIndices.Count; i ++)
                 {
-                    Point highlightedIndex = highlightedIndices[i];
-                    setSelectorPosition(highlightedIndex);
+                    setSelectorPosition(highlightedIndices[i]);
                 }
             }
         }

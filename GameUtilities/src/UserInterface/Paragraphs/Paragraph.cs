@@ -67,10 +67,10 @@ namespace GameUtilities.UserInterface.Paragraphs
             this.phrases.Clear();
             if (paragraphData == null)
                 return;
-            foreach (Phrase g in paragraphData.Phrases)
+            foreach (Phrase phrase in paragraphData.Phrases)
             {
-                g.Reset();
-                this.phrases.Add(g);
+                phrase.Reset();
+                this.phrases.Add(phrase);
             }
 
             this.reset();

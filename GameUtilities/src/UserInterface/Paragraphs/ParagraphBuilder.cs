@@ -26,7 +26,7 @@ namespace GameUtilities.UserInterface.Paragraphs
         };
 
         public ParagraphBuilder(Dictionary<string, string> replacementDic, int screenPixelWidth, float baseSpeed, SpriteFont font)
-            : this(replacementDic, screenPixelWidth, baseSpeed, font, (SpriteFont)null, (SpriteFont)null, (SpriteFont)null)
+            : this(replacementDic, screenPixelWidth, baseSpeed, font, null, null, null)
         {
         }
 
@@ -54,8 +54,8 @@ namespace GameUtilities.UserInterface.Paragraphs
         {
             ParagraphData paragraph = new ParagraphData();
             text = this.paragraphPropertyReplacer.ReplaceStringProperties(text);
-            List<Phrase> paragraphs = this.splitText(text, color);
-            paragraph.Initialize(paragraphs, this.findMaxPixelLength(paragraphs), this.findNumberOfLines(paragraphs));
+            List<Phrase> phrases = this.splitText(text, color);
+            paragraph.Initialize(phrases, this.findMaxPixelLength(phrases), this.findNumberOfLines(phrases));
             return paragraph;
         }
 
@@ -71,9 +71,9 @@ namespace GameUtilities.UserInterface.Paragraphs
             float xPosition = 0.0f;
             // Splitting on the brackets alone means any bracketed word that is not a known tag is
             // laid out as plain text.
-            foreach (string str in text.Split(seperators, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string segment in text.Split(seperators, StringSplitOptions.RemoveEmptyEntries))
             {
-                switch (str)
+                switch (segment)
                 {
                     case "":
                         continue;
@@ -113,7 +113,7 @@ namespace GameUtilities.UserInterface.Paragraphs
                         this.isBold = false;
                         continue;
                     default:
-                        this.createDialogDetails(ref xPosition, ref line, str, color);
+                        this.createDialogDetails(ref xPosition, ref line, segment, color);
                         // The next run starts where the last phrase created ends, even if that
                         // phrase wrapped onto a new row.
                         xPosition = this.phrases[this.phrases.Count - 1].XEndPosition;
@@ -132,7 +132,7 @@ namespace GameUtilities.UserInterface.Paragraphs
                 // new row. Only a run too wide even for an empty row is cut mid-word.
                 if (newText == null)
                 {
-                    if ((double)xPosition != 0.0)
+                    if (xPosition != 0.0)
                     {
                         ++line;
                         xPosition = 0.0f;
@@ -155,7 +155,7 @@ namespace GameUtilities.UserInterface.Paragraphs
         private string findNextTextBreak(string text, float currentXPosition)
         {
             // Measures with the font of the active style, the one the phrase is drawn with.
-            if ((double)this.chooseFont().MeasureString(text).X + (double)currentXPosition <= (double)this.screenPixelWidth)
+            if ((double)this.chooseFont().MeasureString(text).X + currentXPosition <= this.screenPixelWidth)
                 return text;
             for (int i = text.Length - 1; i > 0; --i)
             {
@@ -164,9 +164,9 @@ namespace GameUtilities.UserInterface.Paragraphs
                 i = this.findNextSpaceOrHyphen(i, text);
                 if (i == text.Length)
                     return null;
-                string insertedText = text.Remove(i);
-                if ((double)this.chooseFont().MeasureString(insertedText).X + (double)currentXPosition <= (double)this.screenPixelWidth)
-                    return insertedText;
+                string textBeforeBreak = text.Remove(i);
+                if ((double)this.chooseFont().MeasureString(textBeforeBreak).X + currentXPosition <= this.screenPixelWidth)
+                    return textBeforeBreak;
             }
             return null;
         }
@@ -184,7 +184,7 @@ namespace GameUtilities.UserInterface.Paragraphs
         {
             for (int length = text.Length; length > 0; --length)
             {
-                if ((double)this.chooseFont().MeasureString(text.Remove(length)).X <= (double)this.screenPixelWidth)
+                if ((double)this.chooseFont().MeasureString(text.Remove(length)).X <= this.screenPixelWidth)
                     return text.Remove(length);
             }
             throw new Exception("A single character is too large for the dialog box.");
@@ -220,15 +220,15 @@ namespace GameUtilities.UserInterface.Paragraphs
             return phrases[phrases.Count - 1].Row + 1;
         }
 
-        private int findMaxPixelLength(List<Phrase> dialogDetails)
+        private int findMaxPixelLength(List<Phrase> phrases)
         {
-            float num = 0.0f;
-            foreach (Phrase dialogDetail in dialogDetails)
+            float maxXEndPosition = 0.0f;
+            foreach (Phrase phrase in phrases)
             {
-                if ((double)dialogDetail.XEndPosition > (double)num)
-                    num = dialogDetail.XEndPosition;
+                if (phrase.XEndPosition > maxXEndPosition)
+                    maxXEndPosition = phrase.XEndPosition;
             }
-            return (int)num;
+            return (int)maxXEndPosition;
         }
     }
 }

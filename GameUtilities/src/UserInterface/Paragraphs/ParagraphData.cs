@@ -8,18 +8,18 @@ namespace GameUtilities.UserInterface.Paragraphs
     public class ParagraphData
     {
 
-        private List<Phrase> dialogDetails;
+        private List<Phrase> phrases;
         private int maxPixelLength;
         private int numberOfLines;
 
-        public void Initialize(List<Phrase> dialogDetails, int maxPixelLength, int numberOfLines)
+        public void Initialize(List<Phrase> phrases, int maxPixelLength, int numberOfLines)
         {
-            this.dialogDetails = dialogDetails;
+            this.phrases = phrases;
             this.maxPixelLength = maxPixelLength;
             this.numberOfLines = numberOfLines;
         }
 
-        public List<Phrase> Phrases => this.dialogDetails;
+        public List<Phrase> Phrases => this.phrases;
 
         public int MaxPixelLength => this.maxPixelLength;
 

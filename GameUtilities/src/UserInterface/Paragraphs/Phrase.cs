@@ -76,10 +76,10 @@ namespace GameUtilities.UserInterface.Paragraphs
             {
                 // Uses the Milliseconds component of the frame time, not the total, so a frame of
                 // 1 s or more adds only its sub-second part.
-                this.timer += (float)gameTime.ElapsedGameTime.Milliseconds;
+                this.timer += gameTime.ElapsedGameTime.Milliseconds;
                 // At most one character per frame. A character appears once more than textSpeed
                 // milliseconds have gathered, so a larger speed value means slower text.
-                if ((double)this.timer <= (double)this.textSpeed)
+                if (this.timer <= this.textSpeed)
                     return;
                 ++this.currentChar;
                 this.timer = 0.0f;
@@ -94,7 +94,7 @@ namespace GameUtilities.UserInterface.Paragraphs
 
         private void drawString(SpriteBatch batch, Vector2 position, string textToDraw, float layerDepth)
         {
-            batch.DrawString(this.font, textToDraw, position, this.color, 0.0f, new Vector2(0.0f, 0.0f), 1f, SpriteEffects.None, layerDepth);
+            batch.DrawString(this.font, textToDraw, position, this.color, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, layerDepth);
         }
     }
 }
