@@ -1,0 +1,11 @@
+namespace TunnelLords
+{
+    /// <summary>
+    /// Which screen dimension drives scaling.
+    /// </summary>
+    public enum ScaleDirection
+    {
+        ScaleByWidth,
+        ScaleByHeight
+    };
+}
