@@ -65,14 +65,14 @@ namespace TunnelLords.Drillship
 
         private void checkDrivingSound()
         {
-            if (this.moveManager.IsDrillshipFlying || this.moveManager.IsDrillshipFalling || this.moveManager.MapState.IsDrilling())
+            if (this.moveManager.IsDrillshipFlying || this.moveManager.IsDrillshipFalling || this.moveManager.DrillshipState.IsDrilling())
             {
                 this.soundManager.FadeSound(driving);
                 return;
             }
 
             // Driving plays only above a horizontal speed of 2, so slight drift stays silent.
-            if (this.moveManager.MapState.IsMovingHorizontally() && Math.Abs(this.moveManager.Velocity.X) > 2f)
+            if (this.moveManager.DrillshipState.IsMovingHorizontally() && Math.Abs(this.moveManager.Velocity.X) > 2f)
             {
                 this.soundManager.PlaySound(driving, true, false, MultiplePlayOptions.SingleExtend);
                 return;

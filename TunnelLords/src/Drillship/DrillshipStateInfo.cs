@@ -253,7 +253,7 @@ namespace TunnelLords.Drillship
             {
                 // With a maxHealth of 0 this divides by zero and gives NaN or infinity, not an
                 // exception; the same holds for the fuel and cargo percentages.
-                return ((float)currentHealth / (float)maxHealth) * 100;
+                return (currentHealth / maxHealth) * 100;
             }
         }
 
@@ -278,7 +278,7 @@ namespace TunnelLords.Drillship
         {
             get
             {
-                return ((float)currentFuel / (float)maxFuel) * 100;
+                return (currentFuel / maxFuel) * 100;
             }
         }
 
@@ -313,7 +313,7 @@ namespace TunnelLords.Drillship
         {
             get
             {
-                return ((float)CargoAmount / (float)maxCargoAmount) * 100;
+                return ((float)CargoAmount / maxCargoAmount) * 100;
             }
         }
 
@@ -324,12 +324,12 @@ namespace TunnelLords.Drillship
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> mineral in minerals)
                 {
-                    num += mineral.Value;
+                    total += mineral.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -585,7 +585,7 @@ namespace TunnelLords.Drillship
 
         public TunnelLordsData.DrillshipData PrepareSavedata()
         {
-            TunnelLordsData.DrillshipData drillshipData = new TunnelLordsData.DrillshipData()
+            return new TunnelLordsData.DrillshipData()
             {
                 AvailableUpgradeTier = availableUpgradeTier,
                 CargoHoldName = cargoHoldName,
@@ -608,7 +608,6 @@ namespace TunnelLords.Drillship
                 CoolingMultiplier = coolingMultiplier,
                 MineralNamesInOrder = cargoGaugeManager.GetCargoNamesInOrder(),
             };
-            return drillshipData;
         }
 
         void completeUpgrade(TunnelLordsData.DrillshipUpgrades.UpgradeData upgradeData)

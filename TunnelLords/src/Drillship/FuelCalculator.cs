@@ -11,7 +11,7 @@ namespace TunnelLords.Drillship
 
         const float fuelUsePerSecondMoving = 2f;
 
-        readonly int yFreeFuelArea;
+        readonly int yFuelUseStart;
 
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace TunnelLords.Drillship
         /// </summary>
         public FuelCalculator( int yFuelUseStart)
         {
-            yFreeFuelArea = yFuelUseStart;
+            this.yFuelUseStart = yFuelUseStart;
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace TunnelLords.Drillship
                 // drillship is, so one second of drilling uses 4 fuel.
                 return findFuelUsedDrilling(secondsElapsed);
             }
-            else if ((state.IsMovingHorizontally() || isFlying) && (location.Y >= yFreeFuelArea))
+            else if ((state.IsMovingHorizontally() || isFlying) && (location.Y >= yFuelUseStart))
             {
                 return findFuelUsedMoving(secondsElapsed);
             }

@@ -174,8 +174,7 @@ namespace TunnelLords.Map
                 for (int x = 0; x < width; x++)
                 {
                     string tileName = baseName + (x + y * width).ToString(CultureInfo.InvariantCulture);
-                    Tile tile = new Tile(this.TileDataDic[tileName], this.Content);
-                    this.Tiles[this.FindIndex(new Point(startPoint.X + x, startPoint.Y + y))] = tile;
+                    this.Tiles[this.FindIndex(new Point(startPoint.X + x, startPoint.Y + y))] = new Tile(this.TileDataDic[tileName], this.Content);
                 }
             }
         }
@@ -184,16 +183,16 @@ namespace TunnelLords.Map
 
         #region Methods
 
-        protected LocalArea SetLocalArea(int index)
+        protected LocalArea GetLocalArea(int index)
         {
-            return this.SetLocalArea(this.FindPoint(index));
+            return this.GetLocalArea(this.FindPoint(index));
         }
 
         /// <summary>
         /// Neighbours off the grid are left null, and the border choice treats them by the rules of
         /// OnlyListedAdjacentAreasEmpty.
         /// </summary>
-        protected LocalArea SetLocalArea(Point point)
+        protected LocalArea GetLocalArea(Point point)
         {
             LocalArea localArea = new LocalArea();
             localArea.Index = this.FindIndex(point);
@@ -231,7 +230,7 @@ namespace TunnelLords.Map
         /// </summary>
         protected void PlaceEmptyTileWhenDrilling(int index, Directions direction)
         {
-            LocalArea localArea = this.SetLocalArea(index);
+            LocalArea localArea = this.GetLocalArea(index);
 
             if (direction == Directions.South)
             {
@@ -257,27 +256,27 @@ namespace TunnelLords.Map
         /// </summary>
         protected void PlaceEmptyTile(int index)
         {
-            LocalArea localArea = this.SetLocalArea(index);
+            LocalArea localArea = this.GetLocalArea(index);
             this.PlaceEmptyTile(localArea);
 
             if (localArea.West != null)
             {
-                this.PlaceEmptyTile(this.SetLocalArea(this.FindIndexLeft(localArea.Point).Value));
+                this.PlaceEmptyTile(this.GetLocalArea(this.FindIndexLeft(localArea.Point).Value));
             }
 
             if (localArea.East != null)
             {
-                this.PlaceEmptyTile(this.SetLocalArea(this.FindIndexRight(localArea.Point).Value));
+                this.PlaceEmptyTile(this.GetLocalArea(this.FindIndexRight(localArea.Point).Value));
             }
 
             if (localArea.North != null)
             {
-                this.PlaceEmptyTile(this.SetLocalArea(this.FindIndexAbove(localArea.Point).Value));
+                this.PlaceEmptyTile(this.GetLocalArea(this.FindIndexAbove(localArea.Point).Value));
             }
 
             if (localArea.South != null)
             {
-                this.PlaceEmptyTile(this.SetLocalArea(this.FindIndexBelow(localArea.Point).Value));
+                this.PlaceEmptyTile(this.GetLocalArea(this.FindIndexBelow(localArea.Point).Value));
             }
         }
 

@@ -147,7 +147,7 @@ namespace TunnelLords.Map
         /// Rows 0 to 7 are space. Rows 8 to 27 use a numbered gradient, so y = 10 gives "Sky18".
         /// Rows from 28 down to the town row are plain sky.
         /// </summary>
-        private TileData SetSkyTile(int y)
+        private TileData GetSkyTile(int y)
         {
             int skyMax = 28;
             int skyLevels = 20;
@@ -173,15 +173,15 @@ namespace TunnelLords.Map
             TileData tileData;
             if (y < this.TownLevel)
             {
-                tileData = this.SetSkyTile(y);
+                tileData = this.GetSkyTile(y);
             }
             else if (y == this.TownLevel)
             {
-                tileData = this.SetTownLevel(x);
+                tileData = this.GetTownLevelTile(x);
             }
             else if (y == this.TownLevel + 1)
             {
-                tileData = this.SetLevelBelowTown(x);
+                tileData = this.GetLevelBelowTownTile(x);
             }
             else if (x == 0 && y == this.MapHeightInTiles - 1)
             {
@@ -224,7 +224,7 @@ namespace TunnelLords.Map
             return new Tile(tileData, this.Content);
         }
 
-        private TileData SetTownLevel(int x)
+        private TileData GetTownLevelTile(int x)
         {
             // Column 12 holds the signpost, so the map must be wider than 12 tiles.
             if (x == 12)
@@ -239,7 +239,7 @@ namespace TunnelLords.Map
         /// Columns 1 and width-2 are outside the TopEdge range and fall through to plain dirt. This
         /// leaves gaps between the outer and inner top edges.
         /// </summary>
-        private TileData SetLevelBelowTown(int x)
+        private TileData GetLevelBelowTownTile(int x)
         {
             if (x == 0)
             {
@@ -347,7 +347,7 @@ namespace TunnelLords.Map
             {
                 for (int y = 0; y < this.MapHeightInTiles; y++)
                 {
-                    LocalArea localArea = this.SetLocalArea(new Point(x, y));
+                    LocalArea localArea = this.GetLocalArea(new Point(x, y));
                     this.PlaceEmptyTile(localArea);
                 }
             }

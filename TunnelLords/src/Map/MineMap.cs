@@ -36,7 +36,7 @@ namespace TunnelLords.Map
         private readonly bool drawDebugDisplay = true;
         private readonly SpriteRelativeToMapVertical starfield;
         private readonly TileDrillThroughRender drillThroughRender;
-        private DrillshipStateInfo drillshipState;
+        private DrillshipStateInfo drillshipStateInfo;
         private BulletinManager bulletinManager;
         private bool isDead;
 
@@ -75,11 +75,11 @@ namespace TunnelLords.Map
         /// <summary>
         /// The bulletin manager must be assigned before use, since later calls read it.
         /// </summary>
-        public void ChangeMap(DrillshipStateInfo drillshipState, Point startPoint, BulletinManager bulletinManager, Tile[] tiles)
+        public void ChangeMap(DrillshipStateInfo drillshipStateInfo, Point startPoint, BulletinManager bulletinManager, Tile[] tiles)
         {
             this.bulletinManager = bulletinManager;
             this.Tiles = tiles;
-            this.drillshipState = drillshipState;
+            this.drillshipStateInfo = drillshipStateInfo;
             this.hudManager.DrawArrow = false;
             this.isDead = false;
             if (this.bulletinManager.ShowInstructionGraphic)
@@ -88,9 +88,9 @@ namespace TunnelLords.Map
             }
             // The location is reset before the camera centres on it, so the camera uses the new
             // start point.
-            moveManager.ResetLocation(SetLocalArea(startPoint));
-            this.hudManager.SetDrillshipState(drillshipState);
-            this.environmentHelper.SetDrillshipStateInfo(drillshipState);
+            moveManager.ResetLocation(GetLocalArea(startPoint));
+            this.hudManager.SetDrillshipState(drillshipStateInfo);
+            this.environmentHelper.SetDrillshipStateInfo(drillshipStateInfo);
             this.camera.SetCameraCenter(moveManager.Location, moveManager.PixelOffsetFromTile);
             this.GameWinning = false;
             this.GameWon = false;
@@ -177,14 +177,14 @@ namespace TunnelLords.Map
 
         private void updateCommunicationStatus(GameTime gameTime)
         {
-            if (drillshipState.IsDead)
+            if (drillshipStateInfo.IsDead)
             {
                 hudManager.IsCommunicationActive = false;
             }
 
             bulletinManager.Update(this.moveManager.Location.Y);
             // A dead ship stays out of communication even with a bulletin queued.
-            if (!drillshipState.IsDead)
+            if (!drillshipStateInfo.IsDead)
             {
                 hudManager.IsCommunicationActive = bulletinManager.IsBulletinQueued;
             }
@@ -192,7 +192,7 @@ namespace TunnelLords.Map
 
         public void UpdateHud(GameTime gameTime)
         {
-            hudManager.Update(gameTime, calculateDepth(), drillshipState.RadioactiveCargo);
+            hudManager.Update(gameTime, calculateDepth(), drillshipStateInfo.RadioactiveCargo);
         }
 
         public void Update(GameTime gameTime)
@@ -207,9 +207,9 @@ namespace TunnelLords.Map
             this.mineralText.Update(gameTime);
             // Depth is recalculated each frame from the current location before state and
             // environment use it.
-            drillshipState.Update(gameTime, this.calculateDepth());
+            drillshipStateInfo.Update(gameTime, this.calculateDepth());
 
-            LocalArea newLocalArea = SetLocalArea(moveManager.Location);
+            LocalArea newLocalArea = GetLocalArea(moveManager.Location);
 
             // Input stops during death and once the rocket is active.
             bool allowInput = !isDead && !spaceshipManager.SpaceshipActive;
@@ -219,9 +219,9 @@ namespace TunnelLords.Map
             // Environmental effects stop once the launch has begun.
             if (!(this.GameWinning || this.GameWon))
             {
-                this.environmentHelper.Update(gameTime, moveManager.MapState, this.moveManager.Velocity, this.moveManager.Location, this.moveManager.IsDrillshipFlying, this.calculateDepth());
+                this.environmentHelper.Update(gameTime, moveManager.DrillshipState, this.moveManager.Velocity, this.moveManager.Location, this.moveManager.IsDrillshipFlying, this.calculateDepth());
             }
-            this.drillshipDrawer.Update(gameTime, this.moveManager.MapState, this.moveManager.IsDrillshipFalling, this.moveManager.IsDrillshipFlying, this.isDead);
+            this.drillshipDrawer.Update(gameTime, this.moveManager.DrillshipState, this.moveManager.IsDrillshipFalling, this.moveManager.IsDrillshipFlying, this.isDead);
             // During the launch the camera follows the rocket instead of the drillship.
             if (this.GameWinning)
             {
@@ -231,14 +231,14 @@ namespace TunnelLords.Map
             {
                 this.camera.SetCameraCenter(moveManager.Location, this.moveManager.PixelOffsetFromTile);
             }
-            int droneIndex = this.FindIndex(this.moveManager.Location);
+            int drillshipTileIndex = this.FindIndex(this.moveManager.Location);
             // A Rock tile under the drillship's tile is resolved here into mineral, damage and an
             // empty tile.
-            if (this.Tiles[droneIndex].TileType == TileType.Drillable)
+            if (this.Tiles[drillshipTileIndex].TileType == TileType.Drillable)
             {
-                this.finishDrilling(droneIndex);
+                this.finishDrilling(drillshipTileIndex);
             }
-            if (this.drillshipState.IsDead)
+            if (this.drillshipStateInfo.IsDead)
             {
                 this.updateDying();
             }
@@ -292,7 +292,7 @@ namespace TunnelLords.Map
                 string mineralName = this.Tiles[index].Name;
                 this.drillshipSoundManager.PlayFindMineralSound();
                 GameEventOccurred(new MineralMined(mineralName));
-                if (this.drillshipState.AddMineral(mineralName))
+                if (this.drillshipStateInfo.AddMineral(mineralName))
                 {
                     this.mineralText.SetMineral(mineralName, this.moveManager.Location);
                 }
@@ -300,7 +300,7 @@ namespace TunnelLords.Map
             if (this.Tiles[index].Damage != 0)
             {
                 // Damage is negated to reduce health.
-                this.drillshipState.ChangeHealth(this.Tiles[index].Damage * -1);
+                this.drillshipStateInfo.ChangeHealth(this.Tiles[index].Damage * -1);
                 
                 inputLibrary.ActivateVibration(.5f, .5f);
             }
@@ -350,12 +350,12 @@ namespace TunnelLords.Map
             }
             // This reads the flag from the previous frame's render, so the tile is cleared one
             // frame after the first cover sprite appears.
-            Directions initialDirection = this.drillThroughRender.InitialDrillDirection(moveManager.MapState);
+            Directions initialDirection = this.drillThroughRender.InitialDrillDirection(moveManager.DrillshipState);
             if (initialDirection != Directions.Center)
             {
                 this.PlaceEmptyTileWhenDrilling(this.FindIndex(moveManager.Location), initialDirection);
             }
-            this.drillThroughRender.Draw(batch, this.camera.PositionOfTileOnScreen(moveManager.Location), this.moveManager.PixelOffsetFromTile, this.moveManager.MapState, this.isDead);
+            this.drillThroughRender.Draw(batch, this.camera.PositionOfTileOnScreen(moveManager.Location), this.moveManager.PixelOffsetFromTile, this.moveManager.DrillshipState, this.isDead);
         }
 
         private void drawSpaceship(SpriteBatch batch)
@@ -376,7 +376,7 @@ namespace TunnelLords.Map
         private void drawDrillship(SpriteBatch batch)
         {
             Vector2 drillshipOffset = this.camera.PositionOfTileOnScreen(moveManager.Location) + moveManager.PixelOffsetFromTile;
-            this.drillshipDrawer.Draw(batch, drillshipOffset, this.moveManager.MapState, this.moveManager.IsDrillshipFalling, this.moveManager.IsDrillshipFlying, this.isDead);
+            this.drillshipDrawer.Draw(batch, drillshipOffset, this.moveManager.DrillshipState, this.moveManager.IsDrillshipFalling, this.moveManager.IsDrillshipFlying, this.isDead);
         }
 
         /// <summary>
@@ -418,13 +418,13 @@ namespace TunnelLords.Map
 
         public List<Tile> GetTilesSpanned()
         {
-            return this.localAreaHelper.GetTilesSpanned(SetLocalArea(moveManager.Location), moveManager.PixelOffsetFromTileInPoint);
+            return this.localAreaHelper.GetTilesSpanned(GetLocalArea(moveManager.Location), moveManager.PixelOffsetFromTileInPoint);
         }
 
         private bool attemptCommsActivation()
         {
             // Skipped while drilling, while dead, or while a bulletin is already open.
-            if ((this.moveManager.IsDrilling) || (this.drillshipState.IsDead) || (this.BulletinData != null))
+            if ((this.moveManager.IsDrilling) || (this.drillshipStateInfo.IsDead) || (this.BulletinData != null))
             {
                 return false;
             }

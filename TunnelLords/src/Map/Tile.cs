@@ -85,12 +85,12 @@
             const float zDepth = 0.9f;
             // Each later sprite is drawn at a slightly lower layer depth, so it stacks in front of
             // the earlier ones when the batch sorts by depth.
-            float secondZDepth = zDepth;
+            float layerDepth = zDepth;
 
             for (int i = 0; i < this.textures.Length; i++)
             {
-                batch.Draw(this.textures[i], cameraPosition, this.textureRectangles[i], Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, secondZDepth);
-                secondZDepth -= 0.01f;
+                batch.Draw(this.textures[i], cameraPosition, this.textureRectangles[i], Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, layerDepth);
+                layerDepth -= 0.01f;
             }
         }
     }

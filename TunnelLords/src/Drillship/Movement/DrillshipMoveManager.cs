@@ -105,7 +105,7 @@ namespace TunnelLords.Drillship.Movement
             get { return new Point( (int) this.PixelOffsetFromTile.X, (int) this.PixelOffsetFromTile.Y); }
         }
 
-        public DrillshipState MapState
+        public DrillshipState DrillshipState
         {
             get { return moveData.DrillshipState; }
         }
@@ -373,20 +373,17 @@ namespace TunnelLords.Drillship.Movement
 
         private void setIsFlying(Directions inputDirection)
         {
-            // Uses the field rather than the parameter, so the frame's current move data is the
-            // one updated.
-            MovementData moveData2 = moveData;
-
+            // Updates the frame's current move data.
             switch(inputDirection)
             {
                 case Directions.North:
                 case Directions.NorthEast:
                 case Directions.NorthWest:
                     // No flying while drilling.
-                    moveData2.IsFlying = !moveData.DrillshipState.IsDrilling();
+                    moveData.IsFlying = !moveData.DrillshipState.IsDrilling();
                     break;
                 default:
-                    moveData2.IsFlying = false;
+                    moveData.IsFlying = false;
                     break;
             }
         }
