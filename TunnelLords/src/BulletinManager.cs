@@ -74,9 +74,9 @@ namespace TunnelLords
         /// </summary>
         public BulletinData PopBulletinData()
         {
-            BulletinData b = uncompletedBulletins[queuedBulletinIndex];
+            BulletinData bulletin = uncompletedBulletins[queuedBulletinIndex];
             RemoveIndexFromQueue();
-            return b;
+            return bulletin;
         }
 
         public void Update(int depth)
@@ -110,8 +110,7 @@ namespace TunnelLords
 
         void RemoveIndexFromQueue()
         {
-            BulletinData b = uncompletedBulletins[queuedBulletinIndex];
-            completedBulletinNames.Add(b.Title);
+            completedBulletinNames.Add(uncompletedBulletins[queuedBulletinIndex].Title);
             uncompletedBulletins.RemoveAt(queuedBulletinIndex);
             queuedBulletinIndex = -1;
         }

@@ -47,12 +47,12 @@ namespace TunnelLords
             // The height argument may differ from the stored height, but the width is fixed;
             // tileData must hold at least width times this height entries.
             var tiles = new Tile[mapWidthInTiles * mapHeightInTiles];
-            for (int z = 0; z < mapHeightInTiles; z++)
+            for (int y = 0; y < mapHeightInTiles; y++)
             {
                 for (int x = 0; x < mapWidthInTiles; x++)
                 {
                     // Row-major index: with 40 tiles per row, x = 3 in row 2 is entry 83.
-                    tiles[(z * mapWidthInTiles) + x] = new Tile(tileData[(z * mapWidthInTiles) + x], content);
+                    tiles[(y * mapWidthInTiles) + x] = new Tile(tileData[(y * mapWidthInTiles) + x], content);
                 }
             }
             if (demoMode)

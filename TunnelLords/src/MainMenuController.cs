@@ -83,7 +83,7 @@ namespace TunnelLords
             InitializeControllerSelectScreen(buildPlatform, soundManager, copyrightFont, bodyFont, content);
 
             // Fixed 1280x720 layout space used to centre the overlay screens.
-            Rectangle GameScreenRectangle = new Rectangle(0, 0, 1280, 720);
+            Rectangle GameScreenRectangle = new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight);
             InitializeControllerDisconnectScreen(GameScreenRectangle, content, soundManager, copyrightFont, bodyFont);
 
             this.titleDemoScreen = new TitleDemoScreen(content, inputLibrary, soundManager, bodyFont, titleFont, buildPlatform, itchUrl);
@@ -231,8 +231,7 @@ namespace TunnelLords
             }
 
             // Player index text is shown in upper case, for example "ONE".
-            string activePlayer = "Please reconnect controller number " + inputLibrary.ActivePlayer.ToString().ToUpper() + ".";
-            pcControllerDisconnectText[0] = activePlayer;
+            pcControllerDisconnectText[0] = "Please reconnect controller number " + inputLibrary.ActivePlayer.ToString().ToUpper() + ".";
             controllerDisconnectScreen.ChangeBodyText(pcControllerDisconnectText);
         }
 
@@ -375,11 +374,11 @@ namespace TunnelLords
         void InitializeControllerDisconnectScreen(Rectangle parentScreenRect, ContentManager content, SoundManager soundManager,
             SpriteFont subTitleBodyFont, SpriteFont bodyFont) {
 
-            Texture2D sampleIcon = content.Load<Texture2D>("Icons/SmashedDrillshipIcon");
+            Texture2D disconnectIcon = content.Load<Texture2D>("Icons/SmashedDrillshipIcon");
 
             controllerDisconnectScreen = new WarningScreen(
                 content, inputLibrary, soundManager, "Active Controller Disconnected",
-                parentScreenRect, subTitleBodyFont, bodyFont, sampleIcon);
+                parentScreenRect, subTitleBodyFont, bodyFont, disconnectIcon);
 
             controllerDisconnectScreen.ResizeScreen(
                 670, 270, ResizeType.OuterSize);

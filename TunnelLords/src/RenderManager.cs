@@ -1,4 +1,5 @@
 using GameUtilities;
+using GameUtilities.UserInterface;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -59,15 +60,14 @@ namespace TunnelLords
             // must carry 8 stencil bits.
             graphicsDeviceManager.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
             resolutionSettings = new ResolutionSettings(
-                1280,
-                720,
+                UIHelper.DesignScreenWidth,
+                UIHelper.DesignScreenHeight,
                 resolutionData.FullScreen,
                 gameWindow,
                 resizeClientAreaOnly);
             // SetFullScreen also applies the display size, so the back buffer and alphaTestEffect
             // are ready once the constructor returns.
             SetFullScreen(resolutionData.FullScreen);
-            var graphics = graphicsDeviceManager.GraphicsDevice;
             // Marks every pixel the HUD background covers with stencil value 1, whatever was there
             // before.
             hudStencil = new DepthStencilState

@@ -75,9 +75,9 @@ namespace TunnelLords
         private float FindPixelScale(ScaleDirection scaleDirection)
         {
             // E.g. a 1920-wide client over the 1280 default gives 1.5.
-            var pixelScale = (float)ClientWidth / (float)DefaultClientWidth;
+            var pixelScale = (float)ClientWidth / DefaultClientWidth;
             if (scaleDirection == ScaleDirection.ScaleByHeight)
-                pixelScale = (float)ClientHeight / (float)DefaultClientHeight;
+                pixelScale = (float)ClientHeight / DefaultClientHeight;
             return pixelScale;
         }
 

@@ -70,10 +70,7 @@ namespace TunnelLords
                     addRocket();
                     break;
                 case "LaunchRocket":
-                    {
-                        var waitTime = calculateTakeoffWaitTime();
-                        map.LaunchRocket(waitTime);
-                    }
+                    map.LaunchRocket(calculateTakeoffWaitTime());
                     break;
 
                 // Launches after a fixed 3 seconds whatever the mute state.
@@ -94,7 +91,7 @@ namespace TunnelLords
         {
             // With music playing, the wait is 27; muted, only 4.
             var waitTime = 27; 
-            if (((SoundManagerBase)musicManager).Muted)
+            if (musicManager.Muted)
                 waitTime = 4;
             return waitTime;
         }

@@ -56,11 +56,11 @@ namespace TunnelLords
 
             bulletinScreen = new BulletinScreen(content, inputLibrary, soundManager, titleFont, bodyFont, pixelScale);
             bulletinScreen.LayerDepth = layerDepth;
-            setScreen(bulletinScreen);
+            hideScreen(bulletinScreen);
 
             taskScreen = new TaskScreen(content, inputLibrary, soundManager, titleFont, bodyFont, pixelScale);
             taskScreen.LayerDepth = layerDepth;
-            setScreen(taskScreen);
+            hideScreen(taskScreen);
 
             inventoryScreen = new InventoryScreen(content, inputLibrary, soundManager, titleFont, bodyFont, mineralDic);
             setInGameMajorScreen(layerDepth, inventoryScreen, drillshipState);
@@ -79,7 +79,7 @@ namespace TunnelLords
 
             saveScreen = new SaveScreen(content, inputLibrary, soundManager, persistenceSource, titleFont, bodyFont, gameWindowsWorkingDirectory);
             saveScreen.LayerDepth = layerDepth;
-            ((Screen)saveScreen).ForceHidden();
+            saveScreen.ForceHidden();
 
             demoScreen = new DemoScreen(content, inputLibrary, soundManager, titleFont, bodyFont, pixelScale, buildPlatform, itchUrl);
             setInGameMajorScreen(layerDepth, demoScreen, drillshipState);
@@ -114,7 +114,7 @@ namespace TunnelLords
             // Every screen is centred across the 1280x720 design area and placed 89 pixels from
             // the top.
             saveScreen.Position = new Vector2(
-                UIHelper.CenterObject(new Rectangle(0, 0, 1280, 720), saveScreen.ScreenRect).X,
+                UIHelper.CenterObject(new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight), saveScreen.ScreenRect).X,
                 89f);
             saveScreen.ResetActiveScreenPosition();
         }
@@ -122,7 +122,7 @@ namespace TunnelLords
         private void setInGameMajorScreenPosition(InGameMajorScreen screen)
         {
             screen.Position = new Vector2(
-                UIHelper.CenterObject(new Rectangle(0, 0, 1280, 720), screen.ScreenRect).X,
+                UIHelper.CenterObject(new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight), screen.ScreenRect).X,
                 89f);
             screen.ResetActiveScreenPosition();
         }
@@ -130,7 +130,7 @@ namespace TunnelLords
         private void setScreenWithParagraphPosition(ScreenWithParagraph screen)
         {
             screen.Position = new Vector2(
-                UIHelper.CenterObject(new Rectangle(0, 0, 1280, 720), screen.ScreenRect).X,
+                UIHelper.CenterObject(new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight), screen.ScreenRect).X,
                 89f);
             screen.ResetActiveScreenPosition();
         }
@@ -138,7 +138,7 @@ namespace TunnelLords
         private void setScreenWithMineralMenuPosition(ScreenWithMineralMenu screen)
         {
             screen.Position = new Vector2(
-                UIHelper.CenterObject(new Rectangle(0, 0, 1280, 720), screen.ScreenRect).X,
+                UIHelper.CenterObject(new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight), screen.ScreenRect).X,
                 89f);
             screen.ResetActiveScreenPosition();
         }
@@ -243,10 +243,10 @@ namespace TunnelLords
             // The drillship argument is not used; drillship data is handed over later through
             // SetDrillshipStateInfo.
             screen.LayerDepth = layerDepth;
-            setScreen(screen);
+            hideScreen(screen);
         }
 
-        private void setScreen(Screen screen)
+        private void hideScreen(Screen screen)
         {
             screen.ForceHidden();
         }

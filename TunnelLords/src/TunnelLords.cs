@@ -480,11 +480,11 @@ namespace TunnelLords
         //bundles the state of the game into a one structure
         private void SaveGame()
         {
-            SavedGameBuilder gb = new SavedGameBuilder();
+            SavedGameBuilder savedGameBuilder = new SavedGameBuilder();
 
             // A snapshot of ship, map, position, task lists and read bulletins; the save screen
             // gets it and does the writing.
-            DrillshipGameSaveData gameData = gb.BuildSavedGame(drillshipStateInfo.PrepareSavedata(), map.PrepareSaveData(),
+            DrillshipGameSaveData gameData = savedGameBuilder.BuildSavedGame(drillshipStateInfo.PrepareSavedata(), map.PrepareSaveData(),
                 map.CurrentLocation, taskManager.GetCompletedTasks, taskManager.GetOpenTasks, bulletinManager.GetCompletedBulletinNames());
 
             inGameScreenController.SetSaveData(gameData);
@@ -503,9 +503,9 @@ namespace TunnelLords
             Tile[] mineTiles;
 
             // New games start at tile column 3 on the town row.
-            DrillshipGameSaveData drillshipData = gameBuilder.BuildNewGame(out mineTiles, new Point(3, mineData.TownYLevel));
+            DrillshipGameSaveData newGame = gameBuilder.BuildNewGame(out mineTiles, new Point(3, mineData.TownYLevel));
 
-            InitializeGame(mineTiles, drillshipData);
+            InitializeGame(mineTiles, newGame);
         }
 
 
@@ -564,16 +564,16 @@ namespace TunnelLords
 
         private void SetRewardManager(DrillshipGameSaveData saveData)
         {
-            bool hasRocketLaunched = false;
+            bool rocketBuilt = false;
 
             if (saveData.CompletedTasks != null)
             {
-                // A completed BuildRocket task counts as the rocket having been launched; a null
+                // A completed BuildRocket task counts as the rocket having been built; a null
                 // list from a save means no.
-                hasRocketLaunched = saveData.CompletedTasks.Contains("BuildRocket");
+                rocketBuilt = saveData.CompletedTasks.Contains("BuildRocket");
             }
 
-            rewardManager = new RewardManager(map, drillshipStateInfo, hasRocketLaunched, musicManager);
+            rewardManager = new RewardManager(map, drillshipStateInfo, rocketBuilt, musicManager);
         }
 
         private void EndGame()

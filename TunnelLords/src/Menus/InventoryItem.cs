@@ -48,8 +48,7 @@ namespace TunnelLords.Menus
             mineralValue = prepareText(
                 font, "$" + UIHelper.FormatInt(mineral.Value));
             // The total is value times count in int. For example, $15 each times 4 gives $60.
-            string value = "$" + UIHelper.FormatInt(mineral.Value * count);
-            mineralTotalValue = prepareText(font, value);
+            mineralTotalValue = prepareText(font, "$" + UIHelper.FormatInt(mineral.Value * count));
 
             mineralSprite.Initialize(mineral.Texture);
             mineralSprite.ScreenRect = new Rectangle(

@@ -72,7 +72,7 @@ namespace TunnelLords.Menus
                 moveTrans.ActivePosition = position;
             }
 
-            ((MenuBase)this).Position = position;
+            Position = position;
         }
 
         /// <summary>

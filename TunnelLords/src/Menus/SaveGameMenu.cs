@@ -50,9 +50,9 @@ namespace TunnelLords.Menus
         /// <returns>The file name.</returns>
         public string GetSaveFileName()
         {
-            SaveGameMenuItem middleItem = GetSelectedItem() as SaveGameMenuItem;
+            SaveGameMenuItem selectedItem = GetSelectedItem() as SaveGameMenuItem;
             // This throws if the selected item is not a SaveGameMenuItem or nothing is selected.
-            return middleItem.FileName;
+            return selectedItem.FileName;
         }
 
         public string GetHighlightedSaveFileName()

@@ -52,13 +52,13 @@ namespace TunnelLords.Menus
         /// <summary>
         /// Sets all the text to the specified values.
         /// </summary>
-        public void Initialize(string fileName, string heroName,
+        public void Initialize(string fileName, string minerName,
             int maxDepth, int money, string dateTime)
         {
             this.fileName = fileName;
 
             saveName.Text = formatStringForFontCompatibility(
-                saveName.Font, heroName);
+                saveName.Font, minerName);
             // Depth is formatted with the current culture. Its no-break spaces are replaced,
             // presumably because the font lacks that glyph.
             this.maxDepth.ValueString = UIHelper.ReplaceNoBreakSpaces(
@@ -134,25 +134,25 @@ namespace TunnelLords.Menus
         #endregion
 
         /// <summary>
-        /// A user provided hero name or a file date can have characters that are
+        /// A user provided miner name or a file date can have characters that are
         /// not supported in this font. This method removes such characters.
         /// </summary>
         /// <param name="font">The font that should be used to display text.</param>
-        /// <param name="s">The content to display.</param>
+        /// <param name="text">The content to display.</param>
         /// <returns>The modified text.</returns>
-        private string formatStringForFontCompatibility(SpriteFont font, string s)
+        private string formatStringForFontCompatibility(SpriteFont font, string text)
         {
             // This walks backwards so that Remove does not shift the indices still to be checked.
             // It checks against date's font, not the font parameter.
-            for (int i = s.Length - 1; i >= 0; i--)
+            for (int i = text.Length - 1; i >= 0; i--)
             {
-                if (!date.Font.Characters.Contains(s[i]))
+                if (!date.Font.Characters.Contains(text[i]))
                 {
-                    s = s.Remove(i, 1);
+                    text = text.Remove(i, 1);
                 }
             }
 
-            return s;
+            return text;
         }
     }
 }

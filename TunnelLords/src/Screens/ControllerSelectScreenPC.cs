@@ -29,7 +29,7 @@ namespace TunnelLords.Screens
 			stringTable.CalcCellDimensions();
 
 			// Layout is computed against a fixed 1280x720 area.
-			var screenArea = new Rectangle(0, 0, 1280, 720);
+			var screenArea = new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight);
 			titleText.Position = UIHelper.CenterObject(screenArea, titleText.ScreenRect) + Vector2.Zero;
 
 			stringTable.Position = UIHelper.CenterObject(screenArea, stringTable.ScreenRect);

@@ -14,15 +14,15 @@ namespace TunnelLords.Screens
         #region Variables
         private readonly GameUtilities.Sound.SoundManager soundManager;
         private readonly SpriteFont bodyFont;
-        private readonly DrillshipMoveManager drillshipMapInfo;
+        private readonly DrillshipMoveManager moveManager;
         #endregion
 
         #region Constructor
-        public DebugDisplay( SpriteFont bodyFont, DrillshipMoveManager drillshipMapInfo, GameUtilities.Sound.SoundManager soundManager )
+        public DebugDisplay( SpriteFont bodyFont, DrillshipMoveManager moveManager, GameUtilities.Sound.SoundManager soundManager )
         {
             this.soundManager = soundManager;
 
-            this.drillshipMapInfo = drillshipMapInfo;
+            this.moveManager = moveManager;
             this.bodyFont = bodyFont;
         }
         #endregion
@@ -40,8 +40,8 @@ namespace TunnelLords.Screens
         {
             var numberFormat = "{0:N2}";
 
-            var textToDraw = String.Format( numberFormat, drillshipMapInfo.Velocity.X ) + ", " +
-                             String.Format( numberFormat, drillshipMapInfo.Velocity.Y );
+            var textToDraw = String.Format( numberFormat, moveManager.Velocity.X ) + ", " +
+                             String.Format( numberFormat, moveManager.Velocity.Y );
 
             // Drawn in the bottom-left corner, 15 pixels in from each edge.
             var pos = new Vector2( 15, UIHelper.DesignScreenHeight - bodyFont.LineSpacing - 15 );

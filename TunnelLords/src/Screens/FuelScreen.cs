@@ -66,17 +66,16 @@ namespace TunnelLords.Screens
         }
 
         /// <summary>
-        /// The value named percentSelected is actually the money cost, and it is converted back to
-        /// units at the current multiplier.
+        /// The cost of the selected fill is converted back to units at the current multiplier.
         /// </summary>
         private void purchaseFuel()
         {
-            int percentSelected = getFuelCost( PercentSelected() );
-            int amountPurchased = CalculatePurchasedAmount( percentSelected, fuelMultiplier() );
+            int cost = getFuelCost( PercentSelected() );
+            int amountPurchased = CalculatePurchasedAmount( cost, fuelMultiplier() );
 
             // The +1 makes sure a paid fill reaches the chosen level; nothing is given for free.
-            DrillshipInfo.ChangeFuel( percentSelected > 0 ? amountPurchased + 1 : 0 );
-            DrillshipInfo.ChangeMoney( percentSelected * -1 );
+            DrillshipInfo.ChangeFuel( cost > 0 ? amountPurchased + 1 : 0 );
+            DrillshipInfo.ChangeMoney( cost * -1 );
 
             // The menu is rebuilt so the listed prices reflect the new fuel and money totals.
             setupMenu();
@@ -92,18 +91,18 @@ namespace TunnelLords.Screens
         private void setupMenu()
         {
             // Row order must match PercentSelected: full, then half, then quarter.
-            var values = new TextMenuItem[3];
+            var menuItems = new TextMenuItem[3];
 
-            var percentFillMenuItem = UIHelper.FormatInt( getFuelCost( 1 ) );
-            values[0] = new TextMenuItem( "Fill Tank ($" + percentFillMenuItem + ")", bodyFont );
+            var itemCost = UIHelper.FormatInt( getFuelCost( 1 ) );
+            menuItems[0] = new TextMenuItem( "Fill Tank ($" + itemCost + ")", bodyFont );
 
-            percentFillMenuItem = UIHelper.FormatInt( getFuelCost( .5f ) );
-            values[1] = new TextMenuItem( "Fill Half Tank ($" + percentFillMenuItem + ")", bodyFont );
+            itemCost = UIHelper.FormatInt( getFuelCost( .5f ) );
+            menuItems[1] = new TextMenuItem( "Fill Half Tank ($" + itemCost + ")", bodyFont );
 
-            percentFillMenuItem = UIHelper.FormatInt( getFuelCost( .25f ) );
-            values[2] = new TextMenuItem( "Fill Quarter Tank ($" + percentFillMenuItem + ")", bodyFont );
+            itemCost = UIHelper.FormatInt( getFuelCost( .25f ) );
+            menuItems[2] = new TextMenuItem( "Fill Quarter Tank ($" + itemCost + ")", bodyFont );
 
-            InitializeMenu( values );
+            InitializeMenu( menuItems );
         }
 
         /// <summary>

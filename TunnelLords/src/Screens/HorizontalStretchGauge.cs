@@ -48,8 +48,7 @@ namespace TunnelLords.Screens
                 if ( intervals.Count > maxItemsInList )
                     intervals.RemoveRange( maxItemsInList, intervals.Count - maxItemsInList );
 
-                var sourceRect = new Rectangle( 0, 0, itemPixelWidth * maxItemsInList, gaugeForeground.ScreenRect.Height );
-                gaugeForeground.SourceRect = sourceRect;
+                gaugeForeground.SourceRect = new Rectangle( 0, 0, itemPixelWidth * maxItemsInList, gaugeForeground.ScreenRect.Height );
 
                 var screenRect = gaugeForeground.ScreenRect;
                 screenRect.Width = itemPixelWidth * maxItemsInList;

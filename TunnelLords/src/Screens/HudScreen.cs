@@ -90,7 +90,7 @@ namespace TunnelLords.Screens
                     content.Load<Texture2D>("UserInterface/Hud/Temp Gauge"));
             // This gauge is backwards because the end of the gauge represents 0 and the beginning of the gauge
             // represents max.
-            tempGauge.MinGaugeRadians = (float)(MathHelper.PiOver2);
+            tempGauge.MinGaugeRadians = MathHelper.PiOver2;
             // The needle sweeps from PiOver2 to about 5.93 radians, roughly 270 degrees. The art
             // is reversed, as the comment above says.
             tempGauge.MaxGaugeRadians = 5.933185f;

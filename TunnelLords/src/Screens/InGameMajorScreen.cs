@@ -28,7 +28,7 @@ namespace TunnelLords.Screens
             horizontalRule.Width = 600;
 
             // Initializes the transition
-            Position = UIHelper.CenterObject(new Rectangle(0, 0, 1280, 720), ScreenRect);
+            Position = UIHelper.CenterObject(new Rectangle(0, 0, UIHelper.DesignScreenWidth, UIHelper.DesignScreenHeight), ScreenRect);
 
             MoveTransition transition = new MoveTransition();
             // The screen slides up. Its travel uses ScreenHeight, which is 20 pixels taller than

@@ -42,12 +42,12 @@ namespace TunnelLords.Screens
             // Sets both gradient ends to alpha 250 (of 255) so the background is nearly opaque.
             // RebuildGradient applies the change, since setting the colours alone does not rebuild
             // it.
-            Color color = BackgroundGradientColorStart;
-            color.A = 250;
-            BackgroundGradientColorStart = color;
-            Color color2 = BackgroundGradientColorEnd;
-            color2.A = color.A;
-            BackgroundGradientColorEnd = color2;
+            Color startColor = BackgroundGradientColorStart;
+            startColor.A = 250;
+            BackgroundGradientColorStart = startColor;
+            Color endColor = BackgroundGradientColorEnd;
+            endColor.A = startColor.A;
+            BackgroundGradientColorEnd = endColor;
             RebuildGradient();
         }
         #endregion        

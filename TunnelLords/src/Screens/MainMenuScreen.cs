@@ -75,8 +75,8 @@ namespace TunnelLords.Screens
         public MainMenuSelection MainMenuSelection { get; set; }
         public bool IsDemoMode { get { return isDemoMode; } }
         public bool IsGameInProgress { get { return isGameInProgress; } }
-        public int ScreenWidth { get { return 1280; } }
-        public int ScreenHeight { get { return 720; } }
+        public int ScreenWidth { get { return UIHelper.DesignScreenWidth; } }
+        public int ScreenHeight { get { return UIHelper.DesignScreenHeight; } }
         #endregion
         
         #region Layer Depth
@@ -193,8 +193,7 @@ namespace TunnelLords.Screens
         {
             // The as-cast gives null for any item that is not a TextMenuItem. An unmatched command
             // leaves MainMenuSelection unchanged, yet the screen still transitions out.
-            string menuCommnd = (mainMenu.GetHighlightedItem as TextMenuItem).MenuCommand;
-            switch (menuCommnd)
+            switch ((mainMenu.GetHighlightedItem as TextMenuItem).MenuCommand)
             {
                 case startNewGame: MainMenuSelection = MainMenuSelection.NewGame; break;                
                 case loadGame: MainMenuSelection = MainMenuSelection.LoadGame; break;

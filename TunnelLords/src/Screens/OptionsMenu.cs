@@ -74,8 +74,7 @@ namespace TunnelLords.Screens
 		/// </summary>
 		public void AddMenuItem(string trueMenuOption, string falseMenuOption, bool useTrueCondition, SpriteFont font)
 		{
-			string menuOption = (useTrueCondition) ? trueMenuOption : falseMenuOption;
-			AddMenuItem(menuOption, true, font);
+			AddMenuItem((useTrueCondition) ? trueMenuOption : falseMenuOption, true, font);
 		}
 
 		public void AddMenuItem(string text, bool isItemActive, SpriteFont font)

@@ -238,8 +238,7 @@ namespace TunnelLords.Screens {
             foreach (OptionsMenu.OptionsMenuItem item in optionsMenu.OptionsMenuItems) {
                 AddMenuItem(item.Name);
             }
-            int newMenuOptionIndex = optionsMenu.GetSelectedIndex(selectedMenuOption);
-            optionsMenu.SetToIndex(newMenuOptionIndex);
+            optionsMenu.SetToIndex(optionsMenu.GetSelectedIndex(selectedMenuOption));
         }
 
         private void AddMenuItem(string menuItemName) {

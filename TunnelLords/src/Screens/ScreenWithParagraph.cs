@@ -194,8 +194,7 @@ namespace TunnelLords.Screens
 
             // Each call builds and activates a new paragraph, which restarts the typing for the
             // new text.
-            ParagraphData paragraphData = paragraphBuilder.BuildParagraph(text, Color.White);
-            paragraph.ActivateBox(paragraphData);
+            paragraph.ActivateBox(paragraphBuilder.BuildParagraph(text, Color.White));
 
         }
         #endregion

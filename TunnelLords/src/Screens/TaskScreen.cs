@@ -117,11 +117,11 @@ namespace TunnelLords.Screens
             buildSelectionMenu(userMayContribute);
         }
 
-        private void buildSelectionMenu(bool allowSelection)
+        private void buildSelectionMenu(bool allowContribution)
         {
             submitMenu.ClearItems();
 
-            if (allowSelection )
+            if (allowContribution )
             {
                 submitMenu.Add(new TextMenuItem(@"Contribute", titleFont));
                 submitMenu.Add(new TextMenuItem(@"Later", titleFont));
@@ -133,9 +133,9 @@ namespace TunnelLords.Screens
             submitMenu.SetToFirstIndex();
         }
 
-        public void ChangeDrillship(DrillshipStateInfo minerStateInfo)
+        public void ChangeDrillship(DrillshipStateInfo drillshipStateInfo)
         {
-            drillshipStateInfo = minerStateInfo;
+            this.drillshipStateInfo = drillshipStateInfo;
         }
 
         public override void TransitionIn()
@@ -305,18 +305,18 @@ namespace TunnelLords.Screens
         /// </summary>
         private int reduceMoney(int taskAmountRemaining)
         {
-            int complete;
+            int amountTaken;
             if (drillshipStateInfo.Money >= taskAmountRemaining)
             {
-                complete = taskAmountRemaining;
+                amountTaken = taskAmountRemaining;
             }
             else
             {
-                complete = drillshipStateInfo.Money;
+                amountTaken = drillshipStateInfo.Money;
             }
-            drillshipStateInfo.ChangeMoney(-1 * complete);
+            drillshipStateInfo.ChangeMoney(-1 * amountTaken);
 
-            return complete;
+            return amountTaken;
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace TunnelLords.Screens
 
         private DrillshipStateInfo drillshipInfo;
 
-        private StringTable updateTable;
+        private StringTable detailsTable;
 
         private Dictionary<string, HullData> hullDic;
 
@@ -62,8 +62,8 @@ namespace TunnelLords.Screens
 
         public UpgradeDetails(ContentManager content, SpriteFont font)
         {
-            updateTable = new StringTable(1);
-            updateTable.DataFont = font;
+            detailsTable = new StringTable(1);
+            detailsTable.DataFont = font;
 
             hullDic = content.Load<Dictionary<string, HullData>>(@"Upgrades/HullData");
             fuelDic = content.Load<Dictionary<string, FuelTankData>>(@"Upgrades/FuelTankData");
@@ -75,7 +75,7 @@ namespace TunnelLords.Screens
         {
             set
             {
-                updateTable.Position = value;
+                detailsTable.Position = value;
             }
         }
 
@@ -83,23 +83,22 @@ namespace TunnelLords.Screens
         {
             set
             {
-                updateTable.LayerDepth = value;
+                detailsTable.LayerDepth = value;
             }
         }
 
-        public void Initialize(DrillshipStateInfo minerInfo)
+        public void Initialize(DrillshipStateInfo drillshipInfo)
         {
-            drillshipInfo = minerInfo;
+            this.drillshipInfo = drillshipInfo;
             updateHullDetails();
             // Cell sizes are calculated only here, so later detail text is laid out with the hull
             // text's dimensions.
-            updateTable.CalcCellDimensions();
+            detailsTable.CalcCellDimensions();
         }
 
         public HullData GetNextHullData()
         {
-            var hullData = nextUpgradeData(hullDic, drillshipInfo.HullName);
-            return hullData;
+            return nextUpgradeData(hullDic, drillshipInfo.HullName);
         }
 
         public FuelTankData GetNextFuelData()
@@ -120,7 +119,7 @@ namespace TunnelLords.Screens
         public void Update(string command)
         {
             // Column 0 is cleared first so the previous upgrade's lines don't remain.
-            updateTable.ClearColumn(0);
+            detailsTable.ClearColumn(0);
             if (command == null)
             {
                 return;
@@ -146,7 +145,7 @@ namespace TunnelLords.Screens
 
         public void Draw(SpriteBatch batch)
         {
-            updateTable.Draw(batch);
+            detailsTable.Draw(batch);
         }
 
         private void updateHullDetails()
@@ -179,21 +178,21 @@ namespace TunnelLords.Screens
             updateUpgradeDetails(nextRadiator, radiatorInfo, radiatorDescriptor + radiatorDisplay);
         }
 
-        private void updateUpgradeDetails(UpgradeData data, string descriptor, string upgrade)
+        private void updateUpgradeDetails(UpgradeData data, string info, string descriptor)
         {
             if (data == null)
             {
-                updateTable.AddData(0, 0, "Maximum upgrade reached!");
+                detailsTable.AddData(0, 0, "Maximum upgrade reached!");
             }
             else
             {
                 var cost = @"Cost: $" +
                            UIHelper.ReplaceNoBreakSpaces(string.Format(moneyStringFormat, data.Cost));
 
-                updateTable.AddData(0, 0, data.Name);
-                updateTable.AddData(1, 0, descriptor);
-                updateTable.AddData(2, 0, cost);
-                updateTable.AddData(3, 0, upgrade);
+                detailsTable.AddData(0, 0, data.Name);
+                detailsTable.AddData(1, 0, info);
+                detailsTable.AddData(2, 0, cost);
+                detailsTable.AddData(3, 0, descriptor);
             }
         }
 
@@ -207,7 +206,7 @@ namespace TunnelLords.Screens
             // Tiers are ordered by cost alone, so two entries with the same cost can't both be
             // reached.
             var current = upgradeDic[currentKey];
-            T otherData = null;
+            T nextData = null;
 
             if (current.TechLevel == drillshipInfo.AvailableUpgradeTier)
             {
@@ -221,13 +220,13 @@ namespace TunnelLords.Screens
                     continue;
                 }
 
-                if (otherData == null || otherData.Cost > data.Cost)
+                if (nextData == null || nextData.Cost > data.Cost)
                 {
-                    otherData = data;
+                    nextData = data;
                 }
             }
 
-            return otherData;
+            return nextData;
         }
     }
 }

@@ -233,8 +233,7 @@ namespace TunnelLords.Screens
         private void handleUpgradeMenu()
         {
             var textMenuItem = purchaseMenu.GetHighlightedItem as TextMenuItem;
-            var upgradeName = textMenuItem.MenuCommand;
-            upgradeDetails.Update(upgradeName);
+            upgradeDetails.Update(textMenuItem.MenuCommand);
         }
 
         private void updateCurrentTable()

@@ -81,11 +81,11 @@ namespace TunnelLords.Settings
 					{
 						// A line without ':' leaves only one part, so the [1] index throws and the
 						// defaults path runs.
-						string[] parseValue = line.Split(sepChar);
+						string[] keyAndValue = line.Split(sepChar);
 
 						// Add throws on a repeated key, which also resets the whole file to
 						// defaults.
-						settingsDic.Add(parseValue[0].Trim(), parseValue[1].Trim());
+						settingsDic.Add(keyAndValue[0].Trim(), keyAndValue[1].Trim());
 					}
 				}
 
@@ -112,8 +112,7 @@ namespace TunnelLords.Settings
 
 			foreach (var dicPair in settingsDic)
 			{
-				var key = dicPair.Key;
-				switch (key)
+				switch (dicPair.Key)
 				{
 					case bulletins: settingsData.Bulletins = Boolean.Parse(dicPair.Value); break;
 					case fullScreen: settingsData.ResolutionData.FullScreen = Boolean.Parse(dicPair.Value); break;
@@ -121,8 +120,7 @@ namespace TunnelLords.Settings
 					case resolutionHeight: settingsData.ResolutionData.ResolutionHeight = Int32.Parse(dicPair.Value); break;
 					case controllerVibrates: settingsData.InputData.ControllerVibrates = Boolean.Parse(dicPair.Value); break;
 					// Case-insensitive, so "keyboard" and "Keyboard" both parse.
-					case primaryControlInput: InputDevice inputDevice = (InputDevice)Enum.Parse(typeof(InputDevice), dicPair.Value, true);
-															settingsData.InputData.PrimaryControlInput = inputDevice; break;
+					case primaryControlInput: settingsData.InputData.PrimaryControlInput = (InputDevice)Enum.Parse(typeof(InputDevice), dicPair.Value, true); break;
 					case musicMuted: settingsData.MusicData.Muted = Boolean.Parse(dicPair.Value); break;
 					case soundMuted: settingsData.SoundData.Muted = Boolean.Parse(dicPair.Value); break;
 					// float.Parse uses the current culture, so a file written under one decimal
